@@ -1,0 +1,56 @@
+namespace C1.C1Flash.Base
+{
+    using System.Collections;
+
+    internal class ActionContainer : CharacterTag
+    {
+        private bool trackAsMenu;
+        private ArrayList clipActions = new ArrayList();
+        private ArrayList buttonRecords = new ArrayList();
+
+        public ActionContainer(bool trackAsMenu) : base()
+        {
+            this.trackAsMenu = trackAsMenu;
+        }
+
+        public void AddClipAction(ClipAction action)
+        {
+            this.clipActions.Add(action);
+        }
+
+        public void AddButtonRecord(ButtonRecord2 record)
+        {
+            this.buttonRecords.Add(record);
+        }
+
+        public override void Write(FSWFStream stream)
+        {
+            FSWFStream buffer = new FSWFStream();
+            buffer.WriteWord(this.CharacterId());
+            buffer.WriteByte(this.trackAsMenu ? 1u : 0u);
+            FSWFStream records = new FSWFStream();
+            foreach (ButtonRecord2 record in this.buttonRecords)
+            {
+                record.Write(records);
+            }
+            records.WriteByte(0u);
+            uint actionOffset = records.Size + 2;
+            buffer.WriteWord(actionOffset);
+            buffer.Append(records);
+            int count = this.clipActions.Count;
+            for (int i = 0; i < count; i++)
+            {
+                ClipAction action = (ClipAction) this.clipActions[i];
+                if (i == (count - 1))
+                {
+                    action.WriteLast(buffer);
+                }
+                else
+                {
+                    action.WriteWithLength(buffer);
+                }
+            }
+            stream.WriteTagHeader(TagCode.DefineButton2, buffer.Size, buffer);
+        }
+    }
+}

@@ -1,0 +1,19 @@
+namespace C1.C1Flash.Base
+{
+    internal class EndTag : TagBase
+    {
+        public EndTag() : base()
+        {
+        }
+
+        public override void Write(FSWFStream stream)
+        {
+            stream.WriteTagHeader(TagCode.End, 0u, null);
+        }
+
+        internal override bool IsEnd()
+        {
+            return true;
+        }
+    }
+}

@@ -1,0 +1,22 @@
+namespace C1.C1Flash.Base
+{
+    public class FActionGetURL : FActionRecord, IFSerialize
+    {
+        private SwfString url;
+        private SwfString window;
+
+        public FActionGetURL(string url) : this(url, null)
+        {
+        }
+
+        public FActionGetURL(string url, string window)
+        {
+            if (url == null)
+                url = "";
+            if (window == null)
+                window = "";
+            this.url = new SwfString(url, true);
+            this.window = new SwfString(window, true);
+        }
+    }
+}

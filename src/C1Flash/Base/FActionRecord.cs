@@ -1,0 +1,26 @@
+namespace C1.C1Flash.Base
+{
+	/// <summary>
+	/// All action record need to be inherited from this class.
+	/// </summary>
+	public abstract class FActionRecord : IFSerialize
+	{
+		/// <summary>
+		/// Initialize a new instance of FActionRecord.
+		/// </summary>
+		public FActionRecord()
+		{
+		}
+
+		#region IFSerialize Members
+
+		/// <summary>
+		/// SWF serialize routine.
+		/// </summary>
+		public virtual void Serialize(FSWFStream stream)
+		{
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,19 @@
+namespace C1.C1Flash.Base
+{
+    public class FActionWaitForFrame2 : FActionRecord, IFSerialize
+    {
+        private ushort skipCount;
+
+        public FActionWaitForFrame2(ushort skipCount)
+        {
+            this.skipCount = skipCount;
+        }
+
+        public override void WriteToSWFStream(FSWFStream stream)
+        {
+            stream.WriteByte(138u);
+            stream.WriteWord(1u);
+            stream.WriteByte((uint) this.skipCount);
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace C1.C1Flash.Base
+{
+    internal abstract class SwfTag : IFSerialize
+    {
+        public SwfTag()
+        {
+        }
+
+        public virtual void Write(FSWFStream stream)
+        {
+        }
+
+        internal virtual bool IsEnd()
+        {
+            return false;
+        }
+    }
+}
