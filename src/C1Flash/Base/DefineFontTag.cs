@@ -41,7 +41,7 @@ namespace C1.C1Flash.Base
 
         public string Name()
         {
-            return this.name.Value();
+            return this.name.Value;
         }
 
         public void Name(string value)

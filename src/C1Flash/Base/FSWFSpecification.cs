@@ -43,7 +43,7 @@ namespace C1.C1Flash.Base
         public override void Write(FSWFStream fswf)
         {
             FSWFStream tag = new FSWFStream();
-            tag.WriteWord(this.CharacterId);
+            tag.WriteWord(this.CharacterId());
             tag.WriteBits((uint)soundInfo.compression, 4);
             tag.WriteBits((uint)soundInfo.rate, 2);
             tag.WriteBits((uint)soundInfo.size, 1);

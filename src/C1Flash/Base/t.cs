@@ -29,7 +29,7 @@ namespace C1.C1Flash.Base
 		{			
 			FSWFStream fstream = new FSWFStream();	
 
-			fstream.WriteWord(this.CharacterId);			
+			fstream.WriteWord(this.CharacterId());			
 			this.bounds.Write(fstream);
 			this._frame.Write(fstream);
 
@@ -64,7 +64,7 @@ namespace C1.C1Flash.Base
 		{			
 			FSWFStream fstream = new FSWFStream();	
 
-			fstream.WriteWord(this.CharacterId);			
+			fstream.WriteWord(this.CharacterId());			
 			this.bounds.Write(fstream);
 			this._frame.Write(fstream);
 
