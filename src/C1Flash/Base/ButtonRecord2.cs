@@ -22,5 +22,25 @@ namespace C1.C1Flash.Base
             this.matrix = matrix;
             this.colorTransform = colorTransform;
         }
+
+        public void Write(FSWFStream stream)
+        {
+            stream.WriteBits(0u, 4u);
+            stream.WriteBits(this.stateHitTest ? 1u : 0u, 1u);
+            stream.WriteBits(this.stateDown ? 1u : 0u, 1u);
+            stream.WriteBits(this.stateOver ? 1u : 0u, 1u);
+            stream.WriteBits(this.stateUp ? 1u : 0u, 1u);
+            stream.WriteWord(this.characterId);
+            stream.WriteWord(this.placeDepth);
+            (this.matrix ?? new SwfMatrix()).Write(stream);
+            if (this.colorTransform != null)
+            {
+                this.colorTransform.WriteTo(stream);
+            }
+            else
+            {
+                stream.WriteByte(0u);
+            }
+        }
     }
 }

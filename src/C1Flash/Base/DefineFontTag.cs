@@ -124,5 +124,87 @@ namespace C1.C1Flash.Base
             entry.Action = shape;
             this.glyphs.Add(entry);
         }
+
+        public override void Write(FSWFStream stream)
+        {
+            int count = this.glyphs.Count;
+            FSWFStream[] shapes = new FSWFStream[count];
+            uint shapesSize = 0;
+            for (int index = 0; index < count; index++)
+            {
+                shapes[index] = new FSWFStream();
+                ((ActionEntry) this.glyphs[index]).Action.Write(shapes[index]);
+                shapes[index].FlushBits();
+                shapesSize += shapes[index].Size;
+            }
+            bool wideOffsets = (count + 1) * 2 + shapesSize > 0xffff;
+            uint offsetSize = wideOffsets ? 4u : 2u;
+
+            FSWFStream buffer = new FSWFStream();
+            buffer.WriteWord(this.CharacterId());
+            buffer.WriteBits(this.hasLayout ? 1u : 0u, 1);
+            buffer.WriteBits((this.flags & FontFlags.ShiftJis) != 0 ? 1u : 0u, 1);
+            buffer.WriteBits(0u, 1);
+            buffer.WriteBits((this.flags & FontFlags.Ansi) != 0 ? 1u : 0u, 1);
+            buffer.WriteBits(wideOffsets ? 1u : 0u, 1);
+            buffer.WriteBits(1u, 1);
+            buffer.WriteBits(this.isItalic ? 1u : 0u, 1);
+            buffer.WriteBits(this.isBold ? 1u : 0u, 1);
+            buffer.WriteByte(0u);
+            byte[] nameBytes = System.Text.Encoding.UTF8.GetBytes(this.name.Value);
+            buffer.WriteByte((uint) nameBytes.Length);
+            foreach (byte item in nameBytes)
+            {
+                buffer.WriteByte(item);
+            }
+            buffer.WriteWord((uint) count);
+
+            uint offset = (uint) (count + 1) * offsetSize;
+            for (int index = 0; index <= count; index++)
+            {
+                if (wideOffsets)
+                {
+                    buffer.WriteDWord(offset);
+                }
+                else
+                {
+                    buffer.WriteWord(offset);
+                }
+                if (index < count)
+                {
+                    offset += shapes[index].Size;
+                }
+            }
+            foreach (FSWFStream shape in shapes)
+            {
+                buffer.Append(shape);
+            }
+            foreach (ActionEntry entry in this.glyphs)
+            {
+                buffer.WriteWord(entry.Order);
+            }
+
+            if (this.hasLayout)
+            {
+                buffer.WriteWord((uint) (ushort) this.ascent);
+                buffer.WriteWord((uint) (ushort) this.descent);
+                buffer.WriteWord((uint) (ushort) this.leading);
+                foreach (ActionEntry entry in this.glyphs)
+                {
+                    buffer.WriteWord((uint) (ushort) entry.Offset);
+                }
+                foreach (ActionEntry entry in this.glyphs)
+                {
+                    entry.Condition.Write(buffer);
+                }
+                buffer.WriteWord((uint) this.kernings.Count);
+                foreach (OffsetPairTag kerning in this.kernings)
+                {
+                    kerning.IsWide(true);
+                    kerning.Write(buffer);
+                }
+            }
+            stream.WriteTagHeader(TagCode.DefineFont2, buffer.Size, buffer);
+        }
     }
 }

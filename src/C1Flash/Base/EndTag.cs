@@ -8,7 +8,7 @@ namespace C1.C1Flash.Base
 
         public override void Write(FSWFStream stream)
         {
-            stream.WriteTagHeader(TagCode.End, 0u, null);
+            stream.WriteTagHeader(TagCode.ShowFrame, 0u, null);
         }
 
         internal override bool IsEnd()

@@ -18,5 +18,15 @@ namespace C1.C1Flash.Base
             this.url = new SwfString(url, true);
             this.window = new SwfString(window, true);
         }
+
+        public override void WriteToSWFStream(FSWFStream stream)
+        {
+            FSWFStream body = new FSWFStream();
+            this.url.Write(body);
+            this.window.Write(body);
+            stream.WriteByte(131u);
+            stream.WriteWord(body.Size);
+            stream.Append(body);
+        }
     }
 }

@@ -16,6 +16,7 @@ namespace C1.C1Flash.Base
         public override void WriteToSWFStream(FSWFStream stream)
         {
             stream.WriteByte(154u);
+            stream.WriteWord(1u);
             stream.WriteBits((uint) ((int) this.method), 2u);
             stream.WriteBits(0u, 4u);
             stream.WriteBits((uint) (this.loadTarget ? 1 : 0), 1u);

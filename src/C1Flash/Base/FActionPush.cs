@@ -32,5 +32,29 @@ namespace C1.C1Flash.Base
             this.intValue = value;
             this.type = 7u;
         }
+
+        public override void WriteToSWFStream(FSWFStream stream)
+        {
+            FSWFStream body = new FSWFStream();
+            body.WriteByte(this.type);
+            switch (this.type)
+            {
+                case 0u:
+                    this.stringValue.Write(body);
+                    break;
+                case 1u:
+                    body.WriteDWord(System.BitConverter.ToUInt32(System.BitConverter.GetBytes(this.floatValue), 0));
+                    break;
+                case 5u:
+                    body.WriteByte(this.intValue);
+                    break;
+                default:
+                    body.WriteDWord(this.intValue);
+                    break;
+            }
+            stream.WriteByte(150u);
+            stream.WriteWord(body.Size);
+            stream.Append(body);
+        }
     }
 }

@@ -19,6 +19,14 @@ namespace C1.C1Flash.Base
 		/// </summary>
 		public virtual void Serialize(FSWFStream stream)
 		{
+			this.WriteToSWFStream(stream);
+		}
+
+		/// <summary>
+		/// Writes the action record.
+		/// </summary>
+		public virtual void WriteToSWFStream(FSWFStream stream)
+		{
 		}
 
 		#endregion

@@ -8,5 +8,14 @@ namespace C1.C1Flash.Base
         {
             this.targetName = new SwfString(targetName, true);
         }
+
+        public override void WriteToSWFStream(FSWFStream stream)
+        {
+            FSWFStream body = new FSWFStream();
+            this.targetName.Write(body);
+            stream.WriteByte(139u);
+            stream.WriteWord(body.Size);
+            stream.Append(body);
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace C1.C1Flash.Base
 
         public override void WriteToSWFStream(FSWFStream stream)
         {
-            stream.WriteByte(138u);
+            stream.WriteByte(141u);
             stream.WriteWord(1u);
             stream.WriteByte((uint) this.skipCount);
         }

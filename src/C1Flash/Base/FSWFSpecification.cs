@@ -287,6 +287,13 @@ namespace C1.C1Flash.Base
             this.actions = actions;
         }
 
+        public override void Write(FSWFStream fswf)
+        {
+            fswf.WriteByte(this.keyPressed ? 0x10u : 0x12u);
+            this.handler.Write(fswf);
+            this.actions.Write(fswf);
+        }
+
         public SwfMatrix Handler()
         {
             return this.handler;
@@ -341,6 +348,13 @@ namespace C1.C1Flash.Base
             this.isVisible = isVisible;
             this.action = action;
             this.depth = depth;
+        }
+
+        public override void Write(FSWFStream fswf)
+        {
+            fswf.WriteByte((uint)(0x40 | (this.isHitTest ? 1 : 0) | (this.isVisible ? 0 : 2)));
+            fswf.WriteWord(this.depth);
+            this.action.Write(fswf);
         }
 
         public SwfMatrix Action()

@@ -16,7 +16,7 @@ namespace C1.C1Flash.Base
 		{			
 			FSWFStream stream = new FSWFStream();
 			this.color.WriteTo(stream);
-			bw.WriteTagHeader(TagCode.VIDEOFRAME, stream.Size, stream);			
+			bw.WriteTagHeader(TagCode.SetBackgroundColor, stream.Size, stream);			
 		}
 	}
 }

@@ -29,6 +29,67 @@ namespace C1.C1Flash.Base
             this.clipDepth = clipDepth;
         }
 
+        public override void Write(FSWFStream stream)
+        {
+            FSWFStream buffer = new FSWFStream();
+            uint flags = 0;
+            if (this.clipDepth != 0)
+            {
+                flags |= 0x40;
+            }
+            if (this.name != null)
+            {
+                flags |= 0x20;
+            }
+            if (this.ratio != 0)
+            {
+                flags |= 0x10;
+            }
+            if (this.colorTransform != null)
+            {
+                flags |= 0x08;
+            }
+            if (this.hasMatrix && this.matrix != null)
+            {
+                flags |= 0x04;
+            }
+            if (this.hasCharacter)
+            {
+                flags |= 0x02;
+            }
+            if (this.move)
+            {
+                flags |= 0x01;
+            }
+            buffer.WriteByte(flags);
+            buffer.WriteWord(this.depth);
+            if (this.hasCharacter)
+            {
+                buffer.WriteWord(this.characterId);
+            }
+            if ((flags & 0x04) != 0)
+            {
+                this.matrix.Write(buffer);
+            }
+            if (this.colorTransform != null)
+            {
+                this.colorTransform.WriteTo(buffer);
+            }
+            if (this.ratio != 0)
+            {
+                buffer.WriteWord(this.ratio);
+            }
+            if (this.name != null)
+            {
+                this.name.Write(buffer);
+            }
+            if (this.clipDepth != 0)
+            {
+                buffer.WriteWord(this.clipDepth);
+            }
+            stream.WriteTagHeader(TagCode.PlaceObject2, buffer.Size, buffer);
+        }
+
         internal void SetMask(AlphaColorTransform mask)
         {
             if (this.colorTransform == null)

@@ -23,7 +23,7 @@ namespace C1.C1Flash.Base
 			bw.WriteWord(this.CharacterId());
 			this.bounds.Write(bw);
 			this.GetActions().Write(bw);
-			stream.WriteTagHeader(TagCode.DefineSprite, bw.Size, bw);
+			stream.WriteTagHeader(TagCode.DefineShape3, bw.Size, bw);
 		}
 	}
 }

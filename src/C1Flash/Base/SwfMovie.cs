@@ -97,7 +97,7 @@ namespace C1.C1Flash.Base
 			}
 		}
 
-		void IFSerialize.Write(FSWFStream stream)
+		public void Write(FSWFStream stream)
 		{
 			this.WriteTags(stream);
 		}

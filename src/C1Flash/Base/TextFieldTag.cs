@@ -58,5 +58,55 @@ namespace C1.C1Flash.Base
             this.variableName = variableName;
             this.initialText = initialText;
         }
+
+        public override void Write(FSWFStream stream)
+        {
+            FSWFStream buffer = new FSWFStream();
+            buffer.WriteWord(this.CharacterId());
+            this.bounds.Write(buffer);
+            buffer.WriteBits(this.hasText ? 1u : 0u, 1);
+            buffer.WriteBits(this.wordWrap ? 1u : 0u, 1);
+            buffer.WriteBits(this.multiline ? 1u : 0u, 1);
+            buffer.WriteBits(this.password ? 1u : 0u, 1);
+            buffer.WriteBits(this.readOnly ? 1u : 0u, 1);
+            buffer.WriteBits(this.hasTextColor ? 1u : 0u, 1);
+            buffer.WriteBits(this.hasMaxLength ? 1u : 0u, 1);
+            buffer.WriteBits(this.hasFont ? 1u : 0u, 1);
+            buffer.WriteBits(0u, 1);
+            buffer.WriteBits(this.autoSize ? 1u : 0u, 1);
+            buffer.WriteBits(this.hasLayout ? 1u : 0u, 1);
+            buffer.WriteBits(this.noSelect ? 1u : 0u, 1);
+            buffer.WriteBits(this.border ? 1u : 0u, 1);
+            buffer.WriteBits(0u, 1);
+            buffer.WriteBits(this.html ? 1u : 0u, 1);
+            buffer.WriteBits(this.useOutlines ? 1u : 0u, 1);
+            if (this.hasFont)
+            {
+                buffer.WriteWord(this.fontId);
+                buffer.WriteWord(this.fontHeight);
+            }
+            if (this.hasTextColor)
+            {
+                this.textColor.WriteTo(buffer);
+            }
+            if (this.hasMaxLength)
+            {
+                buffer.WriteWord(this.maxLength);
+            }
+            if (this.hasLayout)
+            {
+                buffer.WriteByte(this.align);
+                buffer.WriteWord(this.leftMargin);
+                buffer.WriteWord(this.rightMargin);
+                buffer.WriteWord(this.indent);
+                buffer.WriteWord(this.leading);
+            }
+            this.variableName.Write(buffer);
+            if (this.hasText)
+            {
+                this.initialText.Write(buffer);
+            }
+            stream.WriteTagHeader(TagCode.DefineEditText, buffer.Size, buffer);
+        }
     }
 }

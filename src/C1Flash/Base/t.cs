@@ -33,7 +33,7 @@ namespace C1.C1Flash.Base
 			this.bounds.Write(fstream);
 			this._frame.Write(fstream);
 
-			bw.WriteTagHeader(TagCode.DEFSPRITE, fstream.Size, fstream);			
+			bw.WriteTagHeader(TagCode.DefineShape, fstream.Size, fstream);			
 		}
 	}
 	#endregion
@@ -68,7 +68,7 @@ namespace C1.C1Flash.Base
 			this.bounds.Write(fstream);
 			this._frame.Write(fstream);
 
-			bw.WriteTagHeader(TagCode.DEFMOVIECLIP, fstream.Size, fstream);			
+			bw.WriteTagHeader(TagCode.DefineShape2, fstream.Size, fstream);			
 		}
 	}
 	#endregion

@@ -19,7 +19,7 @@ namespace C1.C1Zip.ZLib
 		private const int NMAX		= 5552;
 		private uint _checksum = 1;
 
-		public long UpdateChecksum(long oldValue, byte[] value, int offset, int length)
+		public long update(long oldValue, byte[] value, int offset, int length)
 		{
 			// An old value of 1 or a null buffer starts the checksum over. With a null buffer the
 			// result is 1.
