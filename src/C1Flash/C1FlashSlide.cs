@@ -1073,6 +1073,8 @@ namespace C1.C1Flash
 		{
 			if( _slideMode == SlideMode.Manual)
 				DefineButtons();
+			DefineTexts();
+
 			_movie.Width = _width * Constants.TWIPS;
 			_movie.Height = _height * Constants.TWIPS;
 			_movie.FrameRate = (float)1000 / (float)_interval;

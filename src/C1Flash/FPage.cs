@@ -146,7 +146,7 @@ namespace C1.C1Flash
 			get
 			{
                 SwfMatrix mortrix = movie[frameIndex].Transform;
-                if (mortrix.IsIdentity())
+                if (mortrix.IsIdentity)
                 {
                     return new Matrix();
                 }
@@ -1359,7 +1359,7 @@ namespace C1.C1Flash
 
         internal void DrawEmbeddedImage(DibBitmap A_0, RectangleF A_1)
         {
-            if (A_1.Width == 0 || A_1.Height == 0 || !A_0.IsSupported())
+            if (A_1.Width == 0 || A_1.Height == 0 || !A_0.IsSupported)
             {
                 return;
             }
@@ -1370,15 +1370,15 @@ namespace C1.C1Flash
             A_0.GetPaletteAndData(ref data, ref alpha);
 
             FImage fimg = null;
-            if (A_0.IsPacked())
+            if (A_0.IsPacked)
             {
-                fimg = new FImage(rect, A_0.GetImageSize().Width, A_0.GetImageSize().Height, alpha);
+                fimg = new FImage(rect, A_0.GetImageSize.Width, A_0.GetImageSize.Height, alpha);
             }
             else
             {
                 BitmapFormat af = BitmapFormat.f;
                 data = null;
-                fimg = new FImage(rect, af, A_0.GetImageSize().Width, A_0.GetImageSize().Height, false, alpha, data);
+                fimg = new FImage(rect, af, A_0.GetImageSize.Width, A_0.GetImageSize.Height, false, alpha, data);
             }
 
             fimg.Depth = NextDepth();
@@ -2046,7 +2046,7 @@ namespace C1.C1Flash
 
             PlaceObject soundInfo = new PlaceObject(PlaceObject.PlaceFlags.Move, false, false, false, false, 0, 0, 0, 0, null);
             
-            RemoveObjectTag placeSound = new RemoveObjectTag((byte)soundData.FormatFlags(), soundData.Channels(), (ushort)soundData.SampleCount());            
+            RemoveObjectTag placeSound = new RemoveObjectTag((byte)soundData.FormatFlags, soundData.Channels, (ushort)soundData.SampleCount);            
 
             TagCollection tags = this.movie.Frames(this.frameIndex).a();
             tags.b(placeSound);

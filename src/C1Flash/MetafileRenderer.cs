@@ -1237,18 +1237,18 @@ namespace C1.C1Flash
 			RectangleF bounds, int rasterOp, int offBmiSrc, int cbBmiSrc, int offBitsSrc, int cbBitsSrc)
 		{
 			DibBitmap bmp = new DibBitmap(reader, data, offBmiSrc, cbBmiSrc, offBitsSrc, cbBitsSrc);
-			if (!bmp.IsSupported()) return;
+			if (!bmp.IsSupported) return;
 
-			if (rasterOp == SRCAND && bmp.IsMonochrome())
+			if (rasterOp == SRCAND && bmp.IsMonochrome)
 			{
 				_maskBitmap = bmp;
 				return;
 			}
-			if (_maskBitmap != null && bmp.GetImageSize() == _maskBitmap.GetImageSize())
+			if (_maskBitmap != null && bmp.GetImageSize == _maskBitmap.GetImageSize)
 			{
 				if (rasterOp == SRCINVERT)
 					bmp.SetMask(_maskBitmap);
-				if (rasterOp == SRCPAINT && bmp.IsMonochrome())
+				if (rasterOp == SRCPAINT && bmp.IsMonochrome)
 					bmp = _maskBitmap;
 			}
 

@@ -334,6 +334,9 @@ namespace C1.C1Zip
 			byte[] comment = enc.GetBytes(CommentText);
 			CommentLength	= (short)(comment.Length);
 
+			// the central extra field, whose length may differ from the local one
+			ExtraLength = (short)(Extra == null ? 0 : Extra.Length);
+
 			// write header
             BinaryWriter bin = new BinaryWriter(stream);
 			bin.Write(CentralHeaderSignature);		// ctrlsig
@@ -503,7 +506,7 @@ namespace C1.C1Zip
             bool isCrypt = archive.Password.Length > 0;
 			if (isCrypt)
 			{
-				Flags |= 0x08 + 0x1; // encrypted, with data descriptor
+				Flags |= 0x1; // encrypted
 			}
         }
 

@@ -45,7 +45,7 @@ namespace C1.C1Zip
         public override int Read(byte[] buf, int index, int count) 
         { 
             count = _baseStream.Read(buf, index, count);
-            DecryptBuffer(buf, count);
+            DecryptBuffer(buf, index, count);
             return count;
         }
         public override void Write(byte[] buf, int index, int count) 
@@ -70,10 +70,11 @@ namespace C1.C1Zip
         /// Decrypts an array of bytes.
         /// </summary>
         /// <param name="buf">The bytes to decrypt.</param>
-        /// <param name="len">The length of the buffer.</param>
-        internal void DecryptBuffer(byte[] buf, int len)
+        /// <param name="index">The starting index to decrypt from.</param>
+        /// <param name="len">The number of bytes to decrypt.</param>
+        internal void DecryptBuffer(byte[] buf, int index, int len)
         {
-            for (int i = 0; i < len; i++)
+            for (int i = index; i < index + len; i++)
             {
                 buf[i] = (byte)(DecryptByte() ^ buf[i]);
                 UpdateKeys((char)buf[i]);

@@ -118,7 +118,7 @@ namespace C1.C1Zip
 				_zip._entries.Add(entry);
 				// The new local header goes where the directory began, and the stream is cut
 				// there, so the old directory is dropped and rewritten after the new data.
-				entry.LocalHeaderOffset = _zip._directorySize + _zip._directoryOffset;
+				entry.LocalHeaderOffset = _zip._directoryOffset;
 				zip.SetLength(entry.LocalHeaderOffset);
 				zip.Position = entry.LocalHeaderOffset;
 
@@ -138,9 +138,9 @@ namespace C1.C1Zip
 				{
 					ZipCryptoStream enc = new ZipCryptoStream(entry, zip);
 					byte[] buffer = new byte[12];
-					// The modified time shifted left by 16 bits is the value passed with the
-					// 12-byte header buffer to WriteEncryptionHeader.
-					long size = entry.ModifiedTime << 16;
+					// The header's last byte is the high byte of the CRC, which readers check
+					// the password against.
+					long size = this.Checksum;
 					enc.WriteEncryptionHeader(size, buffer);
 					zip.Write(buffer, 0, buffer.Length);
 

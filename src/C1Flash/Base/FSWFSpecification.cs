@@ -82,7 +82,7 @@ namespace C1.C1Flash.Base
             encoder.EncodeBytes(waveData, header.sampleCount, memoryStream);
             encoder.Finish(memoryStream);
 
-            soundData = (byte[])memoryStream.GetBuffer().Clone();
+            soundData = memoryStream.ToArray();
             memoryStream.Close();
 
             soundInfo.data = soundData;

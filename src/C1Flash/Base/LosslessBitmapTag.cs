@@ -31,7 +31,7 @@ namespace C1.C1Flash.Base
             {
                 binaryWriter.Write(colorTable);
             }
-            else
+            else if (!hasAlpha)
             {
                 byte padding = 0;
                 binaryWriter.Write(padding);

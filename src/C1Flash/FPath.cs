@@ -1,0 +1,64 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+namespace C1.C1Flash
+{
+    /// <summary>
+    /// The figures of a <see cref="GraphicsPath"/>, whose coordinates are in pixels.
+    /// </summary>
+    public class FPath : FShape
+    {
+        /// <summary>
+        /// Initializes a shape from the lines and Bézier curves of a path.
+        /// </summary>
+        /// <param name="path">The path, in pixels (20 twips each).</param>
+        public FPath(GraphicsPath path)
+        {
+            if (path.PointCount == 0)
+            {
+                return;
+            }
+            PointF[] points = path.PathPoints;
+            byte[] types = path.PathTypes;
+            Point current = Point.Empty;
+            for (int i = 0; i < points.Length; i++)
+            {
+                Point p = ToTwips(points[i]);
+                switch (types[i] & 7)
+                {
+                    case 0:
+                        MoveTo(p);
+                        break;
+                    case 1:
+                        LineTo(p);
+                        break;
+                    case 3:
+                        if (i + 2 >= points.Length)
+                        {
+                            break;
+                        }
+                        Point[] quads = FBeziers.a(new Point[] { current, p, ToTwips(points[i + 1]), ToTwips(points[i + 2]) });
+                        for (int j = 1; j + 1 < quads.Length; j += 2)
+                        {
+                            CurveTo(quads[j], quads[j + 1]);
+                        }
+                        i += 2;
+                        p = ToTwips(points[i]);
+                        break;
+                }
+                current = p;
+                if ((types[i] & 0x80) != 0)
+                {
+                    CloseFigure();
+                }
+            }
+        }
+
+        private static Point ToTwips(PointF point)
+        {
+            return new Point((int)Math.Round(point.X * 20), (int)Math.Round(point.Y * 20));
+        }
+    }
+}

@@ -1,0 +1,44 @@
+using System;
+using System.Collections;
+
+using C1.C1Flash.Base;
+
+namespace C1.C1Flash
+{
+    /// <summary>
+    /// Ordered list of the tags of a frame.
+    /// </summary>
+    internal class TagCollection : IEnumerable
+    {
+        private ArrayList _tags = new ArrayList();
+
+        /// <summary>
+        /// Appends a tag.
+        /// </summary>
+        internal void b(SwfTag tag)
+        {
+            _tags.Add(tag);
+        }
+
+        /// <summary>
+        /// Gets the number of tags.
+        /// </summary>
+        internal int Count
+        {
+            get { return _tags.Count; }
+        }
+
+        /// <summary>
+        /// Gets the tag at the given index.
+        /// </summary>
+        internal SwfTag this[int index]
+        {
+            get { return (SwfTag)_tags[index]; }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return _tags.GetEnumerator();
+        }
+    }
+}
