@@ -53,6 +53,13 @@ namespace C1Flash.Tests
             }
         }
 
+        public static SwfReader Render(C1.C1Flash.IWebFlashSink sink)
+        {
+            var ms = new MemoryStream();
+            sink.RenderToStream(ms);
+            return new SwfReader(ms.ToArray());
+        }
+
         public static SwfReader FromFile(string path)
         {
             return new SwfReader(File.ReadAllBytes(path));

@@ -8,16 +8,8 @@ using Xunit;
 
 namespace C1Flash.Tests
 {
-    [Collection("SWF movies")]
     public class MovieTests
     {
-        private static SwfReader Render(C1FlashMovie movie)
-        {
-            var ms = new MemoryStream();
-            movie.RenderToStream(ms);
-            return new SwfReader(ms.ToArray());
-        }
-
         [Fact]
         public void FramesHoldTheirObjectsAndActionsUpToTheHighestFrameAsked()
         {
@@ -36,7 +28,7 @@ namespace C1Flash.Tests
             last.AddAction(new FActionPlay());
             Assert.Same(movie.Frames(2), movie[2]);
 
-            var swf = Render(movie);
+            var swf = SwfReader.Render(movie);
             Assert.Equal((2000, 1000, 24.0, 4), (swf.Width, swf.Height, swf.FrameRate, swf.FrameCount));
             Assert.Equal(new[] { "32,26", "28,26", "", "12" }, swf.Frames().Select(f => string.Join(",", f)));
             var places = swf.OfCode(26).ConvertAll(t => ShapeReader.Place(t.Body));
@@ -47,9 +39,9 @@ namespace C1Flash.Tests
                 swf.OfCode(12)[0].Body);
 
             movie.Clean();
-            Assert.Equal(new[] { 0 }, Render(movie).Tags.Select(t => t.Code));
+            Assert.Equal(new[] { 0 }, SwfReader.Render(movie).Tags.Select(t => t.Code));
             movie.Frames(0).AddObject(rect);
-            Assert.Equal(new[] { 32, 26, 1, 0 }, Render(movie).Tags.Select(t => t.Code));
+            Assert.Equal(new[] { 32, 26, 1, 0 }, SwfReader.Render(movie).Tags.Select(t => t.Code));
         }
 
         [Fact]
@@ -66,9 +58,9 @@ namespace C1Flash.Tests
 
             movie.Frames(0);
             movie.BackgroundColor = Color.White;
-            Assert.Equal(new[] { 1, 0 }, Render(movie).Tags.Select(t => t.Code));
+            Assert.Equal(new[] { 1, 0 }, SwfReader.Render(movie).Tags.Select(t => t.Code));
             movie.BackgroundColor = Color.FromArgb(1, 2, 3);
-            var swf = Render(movie);
+            var swf = SwfReader.Render(movie);
             Assert.Equal(new[] { 9, 1, 0 }, swf.Tags.Select(t => t.Code));
             Assert.Equal(new byte[] { 1, 2, 3 }, swf.Tags[0].Body);
         }

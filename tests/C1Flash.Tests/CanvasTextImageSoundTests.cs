@@ -12,13 +12,6 @@ namespace C1Flash.Tests
 {
     public class CanvasTextImageSoundTests
     {
-        private static SwfReader Render(C1FlashCanvas canvas)
-        {
-            var ms = new MemoryStream();
-            canvas.RenderToStream(ms);
-            return new SwfReader(ms.ToArray());
-        }
-
         private static int U16(byte[] b, int pos) => b[pos] | b[pos + 1] << 8;
 
         /// <summary>DefineEditText: id, bounds, the two flag bytes, font id and height, RGBA colour, align, text.</summary>
@@ -70,7 +63,7 @@ namespace C1Flash.Tests
             canvas.RotateTransform(30);
             canvas.DrawString("Turned", font, Brushes.Black, 50, 50);
 
-            var swf = Render(canvas);
+            var swf = SwfReader.Render(canvas);
             var fonts = swf.OfCode(48);
             var texts = swf.OfCode(37).ConvertAll(t => new EditText(t.Body));
             Assert.Equal(4, fonts.Count);
@@ -169,7 +162,7 @@ namespace C1Flash.Tests
             canvas.DrawImage(bmp, new Rectangle(0, 0, 8, 6));
             canvas.DrawImage(jpeg, new RectangleF(0, 0, 16, 16));
             canvas.DrawIcon(icon, 1, 2);
-            var swf = Render(canvas);
+            var swf = SwfReader.Render(canvas);
 
             Assert.Equal(new[] { 20, 32, 26, 20, 32, 26, 21, 32, 26, 36, 32, 26 }, swf.Frames()[0]);
             var opaque = swf.OfCode(20).ConvertAll(t => Lossless(t.Body));
@@ -240,7 +233,7 @@ namespace C1Flash.Tests
             {
                 File.Delete(path);
             }
-            var swf = Render(canvas);
+            var swf = SwfReader.Render(canvas);
 
             Assert.Equal(new[] { 18, 14, 15, 15 }, swf.Frames()[0]);
             Assert.Equal(new byte[] { 0x06, 0x12, 0x11, 0x2B }, swf.OfCode(18)[0].Body); // 11 kHz 16-bit mono, ADPCM, 11025

@@ -10,16 +10,8 @@ using Xunit;
 
 namespace C1Flash.Tests
 {
-    [Collection("SWF movies")]   // a new movie resets the static character id counter
     public class CanvasShapeTests
     {
-        private static SwfReader Render(C1FlashCanvas canvas)
-        {
-            var ms = new MemoryStream();
-            canvas.RenderToStream(ms);
-            return new SwfReader(ms.ToArray());
-        }
-
         private static List<ShapeReader> Shapes(SwfReader swf)
         {
             return swf.OfCode(32).ConvertAll(t => new ShapeReader(t.Body));
@@ -55,7 +47,7 @@ namespace C1Flash.Tests
             canvas.FillPath(Brushes.Green, path);
             canvas.FillRectangle(Brushes.Green, new Rectangle(10, 20, 30, 40), new Size(5, 5));
 
-            var swf = Render(canvas);
+            var swf = SwfReader.Render(canvas);
             Assert.Equal(200 * 20, swf.Width);
             Assert.Equal(100 * 20, swf.Height);
             Assert.Equal(1, swf.FrameCount);
@@ -92,7 +84,7 @@ namespace C1Flash.Tests
             canvas.FillRectangle(Brushes.Blue, 0, 0, 10, 10);
             canvas.DrawLine(Pens.Blue, 0, 0, 10, 10);
             canvas.Clear(Color.Red);
-            var swf = Render(canvas);
+            var swf = SwfReader.Render(canvas);
             Assert.Equal(new[] { 9, 32, 26, 32, 26, 28, 28, 1, 0 }, swf.Tags.Select(t => t.Code));
             Assert.Equal(new byte[] { 255, 0, 0 }, swf.Tags[0].Body);
 
@@ -117,7 +109,7 @@ namespace C1Flash.Tests
             canvas.Transform = new Matrix(1, 0.5f, 0, 1, 0, 0);
             canvas.DrawLine(Pens.Black, 0, 0, 1, 1);
 
-            var matrices = Render(canvas).OfCode(26).ConvertAll(t => ShapeReader.Place(t.Body).Matrix);
+            var matrices = SwfReader.Render(canvas).OfCode(26).ConvertAll(t => ShapeReader.Place(t.Body).Matrix);
             Assert.Equal(new[] { 65536, 65536, 0, 0, 0, 0 }, matrices[0]);
             Assert.Equal(new[] { 65536, 65536, 0, 0, 200, 100 }, matrices[1]);
             Assert.Equal(new[] { 0, 0, 65536, -65536, 200, 100 }, matrices[2]);
@@ -135,7 +127,7 @@ namespace C1Flash.Tests
             canvas.FillPolygon(Brushes.Black, clockwise.Reverse().ToArray());
             canvas.DrawLines(Pens.Black, clockwise);
             canvas.DrawPolygon(Pens.Black, clockwise);
-            var shapes = Shapes(Render(canvas));
+            var shapes = Shapes(SwfReader.Render(canvas));
 
             var cw = shapes[0].Records[0];
             var ccw = shapes[1].Records[0];
@@ -157,7 +149,7 @@ namespace C1Flash.Tests
             canvas.DrawPie(Pens.Black, rect, 0, 90);
             canvas.DrawChord(Pens.Black, rect, 90, 90);
             canvas.DrawArc(Pens.Black, rect, 10, 400);
-            var figures = Shapes(Render(canvas)).ConvertAll(s => s.Figures()[0]);
+            var figures = Shapes(SwfReader.Render(canvas)).ConvertAll(s => s.Figures()[0]);
 
             // 45 degrees is the point of the ellipse on the diagonal through the centre, not the parameter 45
             Assert.Equal(new Point(2894, 1894), figures[0][0]);
@@ -193,7 +185,7 @@ namespace C1Flash.Tests
                 brush.InterpolationColors = blend;
                 canvas.FillRectangle(brush, 0, 0, 10, 10);
             }
-            var fills = Shapes(Render(canvas)).ConvertAll(s => s.Fills[0]);
+            var fills = Shapes(SwfReader.Render(canvas)).ConvertAll(s => s.Fills[0]);
 
             Assert.Equal(new[] { 0, 128, 255 }, fills[0].Stops.Select(s => s.Ratio));
             Assert.Equal(Color.FromArgb(255, 40, 0, 0), fills[0].Stops[2].Color);

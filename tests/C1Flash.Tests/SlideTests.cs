@@ -58,13 +58,6 @@ namespace C1Flash.Tests.Cycle
             return slide;
         }
 
-        static SwfReader Render(C1FlashSlide slide)
-        {
-            var ms = new MemoryStream();
-            slide.RenderToStream(ms);
-            return new SwfReader(ms.ToArray());
-        }
-
         /// <summary>The tags of each frame.</summary>
         static List<List<SwfReader.Tag>> Frames(SwfReader swf)
         {
@@ -152,7 +145,7 @@ namespace C1Flash.Tests.Cycle
         public void ButtonLooks_LabelsEmbeddedAndCustomImages()
         {
             // 0: labels drawn by the slide; each state and caption looks different
-            var swf = Render(NewSlide(1));
+            var swf = SwfReader.Render(NewSlide(1));
             var labels = swf.OfCode(DefineBitsLossless).Select(t => Pixels(t)).ToList();
             Assert.Equal(12, labels.Count);
             Assert.NotEqual(labels[0], labels[2]);   // First up, down
@@ -162,7 +155,7 @@ namespace C1Flash.Tests.Cycle
             var slide = NewSlide(1);
             Assert.Equal(new Size(60, 20), slide.FirstButton.Size);
             slide.ImageIndex = 1;
-            swf = Render(slide);
+            swf = SwfReader.Render(slide);
             Assert.Equal(12, swf.OfCode(DefineBitsJpeg2).Count);
             Assert.Empty(swf.OfCode(DefineBitsLossless));
 
@@ -177,7 +170,7 @@ namespace C1Flash.Tests.Cycle
             }
             slide.CustomButtonImages = images;
             slide.ImageIndex = 4;
-            swf = Render(slide);
+            swf = SwfReader.Render(slide);
             var red = swf.OfCode(DefineBitsLossless).Select(t => (int)Pixels(t)[1]).ToList();
             Assert.Equal(12, red.Count);
             for (int b = 0; b < 4; b++)
@@ -195,7 +188,7 @@ namespace C1Flash.Tests.Cycle
             slide.PageHeader.Visible = false;
             slide.PageFooter.Visible = false;
             slide.PageNumber.Visible = false;
-            var swf = Render(slide);
+            var swf = SwfReader.Render(slide);
             Assert.Equal(3, swf.OfCode(DefineButton2).Count);
             Assert.Empty(swf.OfCode(DefineEditText));
             foreach (var f in Frames(swf))
@@ -211,7 +204,7 @@ namespace C1Flash.Tests.Cycle
             var slide = NewSlide(3);
             slide.SlideMode = SlideMode.Automatic;
             slide.Interval = 250;
-            var swf = Render(slide);
+            var swf = SwfReader.Render(slide);
             Assert.Equal(3, swf.FrameCount);
             Assert.Equal(4.0, swf.FrameRate);
             Assert.Empty(swf.OfCode(DefineButton2));
@@ -235,7 +228,7 @@ namespace C1Flash.Tests.Cycle
             Assert.Throws<ArgumentOutOfRangeException>(() => slide.Interval = 9);
             Assert.Throws<ArgumentOutOfRangeException>(() => slide.Interval = 100001);
             slide.Width = 2880;
-            Assert.Equal(2880 * 20, Render(slide).Width);
+            Assert.Equal(2880 * 20, SwfReader.Render(slide).Width);
 
             slide.Clean();
             Assert.Equal(0, slide.PageCount);
@@ -243,7 +236,7 @@ namespace C1Flash.Tests.Cycle
             slide.AddPage();
             slide.AddPage();
             slide.AddPage();
-            var swf = Render(slide);
+            var swf = SwfReader.Render(slide);
             Assert.Equal(3, swf.FrameCount);
             var last = swf.OfCode(DefineButton2).Select(t => new Button(t.Body)).Last();
             Assert.Equal(new byte[] { 0x81, 2, 0, 2, 0, 0 }, last.Conds[0].Actions);

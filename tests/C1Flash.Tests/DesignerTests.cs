@@ -101,7 +101,8 @@ namespace C1Flash.Tests.Cycle
                     about.Show();
                     Assert.Equal("About C1Flash", about.Text);
                     Assert.Equal("C1Flash", Find<Label>(about, "_lblProductName").Text);
-                    Assert.Equal("version 2.0.0.0", Find<Label>(about, "_lblProductVersion").Text);
+                    Assert.Equal("version 2.0.20261.0", Find<Label>(about, "_lblProductVersion").Text);
+                    Assert.Contains("2026", Find<Label>(about, "_lblCopyright").Text);
                     Assert.Equal("Activate", Find<Button>(about, "_btnActivate").Text);
                     var state = Find<Panel>(about, "_panelLicenseInfo").Controls.Cast<Control>().Single(c => c.Visible);
                     Assert.StartsWith("Not licensed.", state.Text);
