@@ -20,22 +20,6 @@ namespace C1.C1Flash
             _tags.Add(tag);
         }
 
-        /// <summary>
-        /// Gets the number of tags.
-        /// </summary>
-        internal int Count
-        {
-            get { return _tags.Count; }
-        }
-
-        /// <summary>
-        /// Gets the tag at the given index.
-        /// </summary>
-        internal SwfTag this[int index]
-        {
-            get { return (SwfTag)_tags[index]; }
-        }
-
         public IEnumerator GetEnumerator()
         {
             return _tags.GetEnumerator();
