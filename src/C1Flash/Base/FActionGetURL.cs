@@ -24,9 +24,7 @@ namespace C1.C1Flash.Base
             FSWFStream body = new FSWFStream();
             this.url.Write(body);
             this.window.Write(body);
-            stream.WriteByte(131u);
-            stream.WriteWord(body.Size);
-            stream.Append(body);
+            FActionRecord.WriteRecord(stream, 131u, body);
         }
     }
 }

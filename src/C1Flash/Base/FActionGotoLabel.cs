@@ -13,9 +13,7 @@ namespace C1.C1Flash.Base
         {
             FSWFStream body = new FSWFStream();
             this.label.Write(body);
-            stream.WriteByte(140u);
-            stream.WriteWord(body.Size);
-            stream.Append(body);
+            FActionRecord.WriteRecord(stream, 140u, body);
         }
     }
 }

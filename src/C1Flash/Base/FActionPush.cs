@@ -52,9 +52,7 @@ namespace C1.C1Flash.Base
                     body.WriteDWord(this.intValue);
                     break;
             }
-            stream.WriteByte(150u);
-            stream.WriteWord(body.Size);
-            stream.Append(body);
+            FActionRecord.WriteRecord(stream, 150u, body);
         }
     }
 }

@@ -29,6 +29,16 @@ namespace C1.C1Flash.Base
 		{
 		}
 
+		/// <summary>
+		/// Writes an action record whose code is 0x80 or more: the code, the length of the body, the body.
+		/// </summary>
+		internal static void WriteRecord(FSWFStream stream, uint code, FSWFStream body)
+		{
+			stream.WriteByte(code);
+			stream.WriteWord(body.Size);
+			stream.Append(body);
+		}
+
 		#endregion
 	}
 }

@@ -13,9 +13,7 @@ namespace C1.C1Flash.Base
         {
             FSWFStream body = new FSWFStream();
             this.targetName.Write(body);
-            stream.WriteByte(139u);
-            stream.WriteWord(body.Size);
-            stream.Append(body);
+            FActionRecord.WriteRecord(stream, 139u, body);
         }
     }
 }
