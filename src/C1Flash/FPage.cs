@@ -2064,6 +2064,11 @@ namespace C1.C1Flash
         /// <param name="soundID">identify of sound needs to be stopped</param>
         public void StopSound(ushort soundID)
         {
+            if (soundID == 0)
+            {
+                movie.Frames(frameIndex).AddAction(new FActionStopSounds());
+                return;
+            }
             PlaceObject soundInfo = new PlaceObject(PlaceObject.PlaceFlags.Character, false, false, false, false, 0, 0, 0, 0, null);
             TagCollection tags = movie.Frames(frameIndex).a();            
             SpriteTag record = new SpriteTag(soundID, soundInfo);

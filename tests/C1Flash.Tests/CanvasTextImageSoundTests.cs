@@ -195,24 +195,28 @@ namespace C1Flash.Tests
             Assert.Equal(new byte[] { 255, 0, 0, 255, 0, 0, 0, 0 }, argb.Data.Take(8));
         }
 
-        private static void WriteWave(string path, int samples)
+        private static void WriteWave(string path, int frames, short channels = 1, short bits = 16)
         {
+            int block = channels * bits / 8;
             using (var w = new BinaryWriter(File.Create(path)))
             {
                 w.Write(Encoding.ASCII.GetBytes("RIFF"));
-                w.Write(36 + samples * 2);
+                w.Write(36 + frames * block);
                 w.Write(Encoding.ASCII.GetBytes("WAVEfmt "));
                 w.Write(16);
                 w.Write((short)1);      // PCM
-                w.Write((short)1);      // mono
+                w.Write(channels);
                 w.Write(11025);
-                w.Write(11025 * 2);
-                w.Write((short)2);
-                w.Write((short)16);
+                w.Write(11025 * block);
+                w.Write((short)block);
+                w.Write(bits);
                 w.Write(Encoding.ASCII.GetBytes("data"));
-                w.Write(samples * 2);
-                for (int i = 0; i < samples; i++)
-                    w.Write((short)(8000 * Math.Sin(i * 2 * Math.PI * 440 / 11025)));
+                w.Write(frames * block);
+                for (int i = 0; i < frames * channels; i++)
+                {
+                    double v = Math.Sin(i / channels * 2 * Math.PI * 440 / 11025);
+                    if (bits == 8) w.Write((byte)(128 + 60 * v)); else w.Write((short)(8000 * v));
+                }
             }
         }
 
@@ -228,6 +232,9 @@ namespace C1Flash.Tests
                 id = canvas.PlaySound(path);
                 canvas.StopSound(id);
                 Assert.Equal(0, canvas.PlaySound(path + ".missing"));
+                WriteWave(path, 3000, 2, 8);
+                canvas.PlaySound(path);
+                canvas.StopSound(0);
             }
             finally
             {
@@ -235,7 +242,7 @@ namespace C1Flash.Tests
             }
             var swf = SwfReader.Render(canvas);
 
-            Assert.Equal(new[] { 18, 14, 15, 15 }, swf.Frames()[0]);
+            Assert.Equal(new[] { 18, 14, 15, 15, 18, 14, 15, 12 }, swf.Frames()[0]);
             Assert.Equal(new byte[] { 0x06, 0x12, 0x11, 0x2B }, swf.OfCode(18)[0].Body); // 11 kHz 16-bit mono, ADPCM, 11025
             byte[] sound = swf.OfCode(14)[0].Body;
             Assert.Equal(id, U16(sound, 0));
@@ -247,6 +254,14 @@ namespace C1Flash.Tests
             var starts = swf.OfCode(15);
             Assert.Equal(new byte[] { (byte)id, (byte)(id >> 8), 0x10 }, starts[0].Body);
             Assert.Equal(new byte[] { (byte)id, (byte)(id >> 8), 0x20 }, starts[1].Body);
+
+            // 8-bit stereo: the count is of sample pairs, and the data holds those 3000 frames alone:
+            // 2 + 2 headers of 22 bits + 2999 * 2 codes of 5 bits = 30036 bits; StopSound(0) stops all sounds
+            byte[] stereo = swf.OfCode(14)[1].Body;
+            Assert.Equal(0x15, stereo[2]);
+            Assert.Equal(3000, BitConverter.ToInt32(stereo, 3));
+            Assert.Equal(3755, stereo.Length - 7);
+            Assert.Equal(new byte[] { 0x09, 0 }, swf.OfCode(12)[0].Body);
         }
     }
 }

@@ -183,8 +183,10 @@ namespace C1.C1Flash.Base
 		{
 			if(this.is8Bit)
 			{
+				int channels = (this.isStereo ? 2 : 1);
 				var offset = 0;
 				var samples = new short[4096];
+				count *= channels;
 				while(count > 0)
 				{
 					int chunkSize = Math.Min(4096, count);
@@ -192,7 +194,7 @@ namespace C1.C1Flash.Base
 					Array.Copy(data, offset, chunk, 0, chunkSize);
 					offset += chunkSize;
 					this.ConvertToSigned16(chunk, samples, chunkSize);
-					this.EncodeSamples(samples, chunkSize, output);
+					this.EncodeSamples(samples, chunkSize / channels, output);
 					count -= chunkSize;
 				}
 			}

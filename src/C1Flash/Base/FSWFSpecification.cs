@@ -173,7 +173,7 @@ namespace C1.C1Flash.Base
                         {
                             return false;
                         }
-                        soundInfo.sampleCount = (int)chunkSize / ((int)soundInfo.size + 1);
+                        soundInfo.sampleCount = (int)chunkSize / ((int)soundInfo.size + 1) / ((int)soundInfo.type + 1);
                         waveDataLength = (uint)chunkSize;
                         waveData = reader.ReadBytes((int)waveDataLength);
                         if (waveData.Length != waveDataLength)
