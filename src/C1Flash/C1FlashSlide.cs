@@ -837,7 +837,7 @@ namespace C1.C1Flash
 			if (!_firstButton.Visible)
 				return null;
 
-			return DrawButton(_imageIndex, ButtonType.First, new Rectangle(_firstButton.Location, _firstButton.Size));
+			return DrawButton(ImageIndex, ButtonType.First, new Rectangle(_firstButton.Location, _firstButton.Size));
 		}
 
 		/// <summary>
@@ -851,7 +851,7 @@ namespace C1.C1Flash
 			if (!_prevButton.Visible)
 				return null;
 
-			return DrawButton(_imageIndex, ButtonType.Back, new Rectangle(_prevButton.Location, _prevButton.Size));
+			return DrawButton(ImageIndex, ButtonType.Back, new Rectangle(_prevButton.Location, _prevButton.Size));
 		}
 
 		/// <summary>
@@ -865,7 +865,7 @@ namespace C1.C1Flash
 			if (!_nextButton.Visible)
 				return null;
 
-			return DrawButton(_imageIndex, ButtonType.Next, new Rectangle(_nextButton.Location, _nextButton.Size));
+			return DrawButton(ImageIndex, ButtonType.Next, new Rectangle(_nextButton.Location, _nextButton.Size));
 		}
 
 		/// <summary>
@@ -879,7 +879,7 @@ namespace C1.C1Flash
 			if (!_lastButton.Visible)
 				return null;
 
-			return DrawButton(_imageIndex, ButtonType.Last, new Rectangle(_lastButton.Location, _lastButton.Size));
+			return DrawButton(ImageIndex, ButtonType.Last, new Rectangle(_lastButton.Location, _lastButton.Size));
 		}
 
 		/// <summary>

@@ -1549,7 +1549,7 @@ namespace C1.C1Flash
             if (!Transform.IsIdentity)
             {
                 GraphicsPath path = new GraphicsPath();
-                path.AddString(A_0, A_1.FontFamily, (int)A_1.Style, A_1.Height, A_3, A_5);
+                path.AddString(A_0, A_1.FontFamily, (int)A_1.Style, A_1.SizeInPoints * 96f / 72f, A_3, A_5);
                 FillPath(A_2, path);
                 return;
             }

@@ -104,6 +104,15 @@ namespace C1Flash.Tests
             Assert.Equal(shape.Id, place.Id);
             Assert.NotEqual(0, place.Matrix[2]);
             Assert.True(shape.Fills.Count == 1 && shape.Fills[0].Type == 0);
+            // as tall as GDI+ draws the same text in the same font
+            var ink = new Bitmap(200, 60);
+            using (var g = Graphics.FromImage(ink))
+            {
+                g.Clear(Color.White);
+                g.DrawString("Turned", font, Brushes.Black, 10, 10);
+            }
+            var rows = Enumerable.Range(0, 60).Where(y => Enumerable.Range(0, 200).Any(x => ink.GetPixel(x, y).R < 128)).ToList();
+            Assert.InRange(shape.Bounds.Height / 20.0, rows.Last() - rows.First(), rows.Last() - rows.First() + 2);
         }
 
         [Fact]

@@ -150,6 +150,9 @@ namespace C1Flash.Tests.Cycle
             Assert.Equal(12, labels.Count);
             Assert.NotEqual(labels[0], labels[2]);   // First up, down
             Assert.NotEqual(labels[0], labels[3]);   // First up, Back up
+            var noCustom = NewSlide(1);
+            noCustom.ImageIndex = 4;                 // without custom images: the labels
+            Assert.Equal(labels, SwfReader.Render(noCustom).OfCode(DefineBitsLossless).Select(t => Pixels(t)).ToList());
 
             // 1: the embedded images, whose size sets the buttons' size
             var slide = NewSlide(1);
