@@ -119,8 +119,8 @@ namespace C1.C1Zip
 				// The new local header goes where the directory began, and the stream is cut
 				// there, so the old directory is dropped and rewritten after the new data.
 				entry.LocalHeaderOffset = _zip._directoryOffset;
-				zip.SetLength(entry.LocalHeaderOffset);
-				zip.Position = entry.LocalHeaderOffset;
+				zip.SetLength(_zip._ctrlDirOffset + entry.LocalHeaderOffset);
+				zip.Position = _zip._ctrlDirOffset + entry.LocalHeaderOffset;
 
 				// this assumes the original zip directory is valid: if we just 
 				// overwrite it with the new entry, we position ourselves at the 
@@ -158,14 +158,14 @@ namespace C1.C1Zip
 				entry.CheckSum = this.Checksum;
 
 				// re-position before writing updated directory record
-				zip.Position = entry.LocalHeaderOffset;
+				zip.Position = _zip._ctrlDirOffset + entry.LocalHeaderOffset;
 				// The first header was written before the sizes and checksum were known, so it is
 				// written again in place with the final values.
 				entry.WriteLocalHeader(zip);
 				zip.Position = zip.Length;
 
 				// update the data stream with new directory location
-				_zip._directoryOffset = (uint)zip.Position;
+				_zip._directoryOffset = (uint)(zip.Position - _zip._ctrlDirOffset);
 
 				// re-write directory record and end-zip record
 				_zip._WriteDirectory(zip);

@@ -83,6 +83,20 @@ namespace C1Flash.Tests.Zip
                 Assert.Empty(read["sub/c.txt"]);
                 AssertNoDeadBytes(zip);
             }
+
+            // an archive with other data in front of it, as a self-extractor has: the new entry goes after the others
+            var sfx = At("sfx.zip");
+            WriteWithZipArchive(sfx, true, ("a.txt", _text), ("b.txt", Encoding.ASCII.GetBytes("bee")));
+            File.WriteAllBytes(sfx, new byte[1000].Concat(File.ReadAllBytes(sfx)).ToArray());
+            var added = new C1ZipFile();
+            added.Open(sfx);
+            added.Entries.Add(new MemoryStream(_text), "c.txt");
+            added.Open(sfx);
+            foreach (var name in new[] { "a.txt", "b.txt", "c.txt" })
+                using (var r = new StreamReader(added.Entries[name].OpenReader()))
+                    Assert.Equal(name == "b.txt" ? "bee" : Encoding.ASCII.GetString(_text), r.ReadToEnd());
+            File.WriteAllBytes(sfx, File.ReadAllBytes(sfx).Skip(1000).ToArray());
+            Assert.Equal(_text, ReadWithZipArchive(sfx)["c.txt"]);
         }
 
         [Fact]
