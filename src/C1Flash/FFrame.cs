@@ -7,7 +7,7 @@ namespace C1.C1Flash
     /// <summary>
     /// One frame of a <see cref="C1FlashMovie"/>: the objects placed or removed and the actions run in it.
     /// </summary>
-    public sealed class FFrame
+    public class FFrame
     {
         private C1FlashMovie _movie;
         private TagCollection _tags = new TagCollection();

@@ -1,5 +1,3 @@
-using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 
@@ -25,7 +23,7 @@ namespace C1.C1Flash
             Point current = Point.Empty;
             for (int i = 0; i < points.Length; i++)
             {
-                Point p = ToTwips(points[i]);
+                Point p = FPage.ToTwips(points[i]);
                 switch (types[i] & 7)
                 {
                     case 0:
@@ -39,13 +37,13 @@ namespace C1.C1Flash
                         {
                             break;
                         }
-                        Point[] quads = FBeziers.a(new Point[] { current, p, ToTwips(points[i + 1]), ToTwips(points[i + 2]) });
+                        Point[] quads = FBeziers.a(new Point[] { current, p, FPage.ToTwips(points[i + 1]), FPage.ToTwips(points[i + 2]) });
                         for (int j = 1; j + 1 < quads.Length; j += 2)
                         {
                             CurveTo(quads[j], quads[j + 1]);
                         }
                         i += 2;
-                        p = ToTwips(points[i]);
+                        p = FPage.ToTwips(points[i]);
                         break;
                 }
                 current = p;
@@ -54,11 +52,6 @@ namespace C1.C1Flash
                     CloseFigure();
                 }
             }
-        }
-
-        private static Point ToTwips(PointF point)
-        {
-            return new Point((int)Math.Round(point.X * 20), (int)Math.Round(point.Y * 20));
         }
     }
 }

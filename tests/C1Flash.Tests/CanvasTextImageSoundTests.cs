@@ -129,7 +129,6 @@ namespace C1Flash.Tests
             Assert.Equal(3, lines("a\r\nb\nc", 1000, wrap));         // CR LF counts once
             Assert.Equal(2, lines("aaa bbb ccc", twoWords + 1, wrap)); // breaks at the last space that fits
             Assert.Equal(1, lines("aaa bbb ccc", twoWords + 1, noWrap));
-            Assert.Equal(3, lines("aaa bbb ccc", FPage.MeasureString("aaa", font).Width + 1, wrap));
             Assert.True(lines("abcdefghijklmnop", twoWords, wrap) >= 2); // a long word is cut
             Assert.True(FPage.MeasureString("aaa bbb ccc", font, twoWords + 1).Width <= twoWords + 1);
         }

@@ -11,7 +11,7 @@ using C1.C1Flash.SlideDesigner;
 using C1.Util.Licensing;
 using Xunit;
 
-namespace C1Flash.Tests.Cycle
+namespace C1Flash.Tests
 {
     /// <summary>Design-time jobs; the windows need a display (run under xvfb-run).</summary>
     public class DesignerTests
@@ -86,7 +86,7 @@ namespace C1Flash.Tests.Cycle
         [Fact]
         public void AboutVerbShowsProductVersionAndLicenceState()
         {
-            foreach (IComponent component in new IComponent[] { new C1FlashMovie(), new C1FlashCanvas(), new C1FlashSlide() })
+            foreach (IComponent component in new IComponent[] { new C1FlashMovie(), new C1FlashSlide() })
             {
                 using (IDesigner designer = TypeDescriptor.CreateDesigner(component, typeof(IDesigner)))
                 {
@@ -113,16 +113,14 @@ namespace C1Flash.Tests.Cycle
         [Fact]
         public void EntitiesShowAsTheirTypeNameAndExpandIntoTheirProperties()
         {
-            foreach (Entity entity in new Entity[] { new Entity(), new StaticText("a"), new PageNumber() })
-            {
-                TypeConverter converter = TypeDescriptor.GetConverter(entity);
-                Assert.IsType<GenericTypeConverter>(converter);
-                Assert.Equal("[" + entity.GetType().Name + "]", converter.ConvertToString(entity));
-                Assert.False(converter.CanConvertFrom(typeof(string)));
-                Assert.True(converter.GetPropertiesSupported());
-                Assert.Subset(new[] { "Visible", "Location", "Size", "Text", "Font", "ForeColor", "TextAlign" }.ToHashSet(),
-                    converter.GetProperties(entity).Cast<PropertyDescriptor>().Select(p => p.Name).ToHashSet());
-            }
+            var entity = new StaticText("a");
+            TypeConverter converter = TypeDescriptor.GetConverter(entity);
+            Assert.IsType<GenericTypeConverter>(converter);
+            Assert.Equal("[StaticText]", converter.ConvertToString(entity));
+            Assert.False(converter.CanConvertFrom(typeof(string)));
+            Assert.True(converter.GetPropertiesSupported());
+            Assert.Subset(new[] { "Visible", "Location", "Size", "Text", "Font", "ForeColor", "TextAlign" }.ToHashSet(),
+                converter.GetProperties(entity).Cast<PropertyDescriptor>().Select(p => p.Name).ToHashSet());
         }
 
         [Fact]

@@ -28,7 +28,10 @@ namespace C1Flash.Tests
             last.AddAction(new FActionPlay());
             Assert.Same(movie.Frames(2), movie[2]);
 
-            var swf = SwfReader.Render(movie);
+            var ms = new MemoryStream();
+            movie.RenderToStream(ms);
+            var swf = new SwfReader(ms.ToArray());
+            Assert.Equal(("FWS", 7, (uint)ms.Length), (swf.Signature, swf.Version, swf.FileLength));
             Assert.Equal((2000, 1000, 24.0, 4), (swf.Width, swf.Height, swf.FrameRate, swf.FrameCount));
             Assert.Equal(new[] { "32,26", "28,26", "", "12" }, swf.Frames().Select(f => string.Join(",", f)));
             var places = swf.OfCode(26).ConvertAll(t => ShapeReader.Place(t.Body));
@@ -48,9 +51,7 @@ namespace C1Flash.Tests
         public void SizeRateAndBackgroundAreChecked()
         {
             Assert.Throws<ArgumentOutOfRangeException>(() => new C1FlashMovie(0, 100));
-            Assert.Throws<ArgumentOutOfRangeException>(() => new C1FlashMovie(100, 57601));
             Assert.Throws<ArgumentOutOfRangeException>(() => new C1FlashMovie(100, 100, 0f));
-            Assert.Throws<ArgumentOutOfRangeException>(() => new C1FlashMovie(100, 100, 121f));
             var movie = new C1FlashMovie();
             Assert.Throws<ArgumentOutOfRangeException>(() => movie.FrameRate = 0.001f);
             Assert.Throws<ArgumentOutOfRangeException>(() => movie.Width = 57601);

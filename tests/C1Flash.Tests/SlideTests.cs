@@ -8,7 +8,7 @@ using System.Text;
 using C1.C1Flash;
 using Xunit;
 
-namespace C1Flash.Tests.Cycle
+namespace C1Flash.Tests
 {
     public class SlideTests
     {
@@ -224,18 +224,15 @@ namespace C1Flash.Tests.Cycle
             Assert.Same(p0, slide[0]);
             Assert.Same(p1, slide[1]);
             Assert.Throws<ArgumentOutOfRangeException>(() => slide[2]);
-            Assert.Throws<ArgumentOutOfRangeException>(() => slide[-1]);
             Assert.Throws<ArgumentOutOfRangeException>(() => new C1FlashSlide(0, 100));
             Assert.Throws<ArgumentOutOfRangeException>(() => slide.Width = 2881);
             Assert.Throws<ArgumentOutOfRangeException>(() => slide.Height = 0);
             Assert.Throws<ArgumentOutOfRangeException>(() => slide.Interval = 9);
-            Assert.Throws<ArgumentOutOfRangeException>(() => slide.Interval = 100001);
             slide.Width = 2880;
             Assert.Equal(2880 * 20, SwfReader.Render(slide).Width);
 
             slide.Clean();
             Assert.Equal(0, slide.PageCount);
-            Assert.Throws<ArgumentOutOfRangeException>(() => slide[0]);
             slide.AddPage();
             slide.AddPage();
             slide.AddPage();

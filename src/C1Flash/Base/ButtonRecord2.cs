@@ -32,7 +32,7 @@ namespace C1.C1Flash.Base
             stream.WriteBits(this.stateUp ? 1u : 0u, 1u);
             stream.WriteWord(this.characterId);
             stream.WriteWord(this.placeDepth);
-            (this.matrix ?? new SwfMatrix()).Write(stream);
+            this.matrix.Write(stream);
             if (this.colorTransform != null)
             {
                 this.colorTransform.WriteTo(stream);

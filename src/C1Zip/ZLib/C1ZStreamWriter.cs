@@ -99,8 +99,6 @@ namespace C1.C1Zip
 
 		public override void Write(byte[] buffer, int offset, int count)
 		{
-			if (count <= 0)
-				return;
 			_deflater.Write(buffer, offset, count);
 			_checksum = _chk.update(_checksum, buffer, offset, count);
 			_sizeUncompressed += count;
