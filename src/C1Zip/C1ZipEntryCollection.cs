@@ -388,7 +388,7 @@ namespace C1.C1Zip
 		{
             string path = (_zip.FileName.Length > 0) ? Path.GetDirectoryName(_zip.FileName) : string.Empty;
             if (path.Length > 0) path += Path.DirectorySeparatorChar;
-            path += Path.GetFileName(_zip.Entries[index].FileName);
+            if (index >= 0 && index < this.Count) path += Path.GetFileName(_zip.Entries[index].FileName);
 			Extract(index, path);
         }
 
