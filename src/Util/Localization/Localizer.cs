@@ -149,6 +149,7 @@ namespace C1.Util.Localization
 		internal static void LocalizeControlWith(Control container, IContainer components, Hashtable hash) 
 		{
 			string text = TranslateText(container.Text, hash);
+			bool bTranslated = (text != null);
 			if (text != null) 
 				container.Text = text;
 
@@ -166,7 +167,7 @@ namespace C1.Util.Localization
 					{
 						m_tip = fi.GetValue(container) as ToolTip;
 						if (null == components)
-							components = new Container();
+							components = (m_tip != null && m_tip.Container != null) ? m_tip.Container : new Container();
 						components.Add(m_tip);
 					}
 				}
@@ -202,7 +203,7 @@ namespace C1.Util.Localization
 					lc.Text = sText;
 					lc.LinkArea = new LinkArea(iBeginArea, iEndArea-iBeginArea-1);
 				}
-				else
+				else if (bTranslated)
 					lc.LinkArea = new LinkArea(0, sText.Length);
 			}
 
