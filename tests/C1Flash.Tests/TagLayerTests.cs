@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using C1.C1Flash.Base;
 using Xunit;
@@ -19,10 +20,45 @@ namespace C1Flash.Tests
             Assert.Equal(new byte[] { 0x9A, 1, 0, 0x40 }, Actions(new FActionGetURL2(FActionGetURL2.SendMethod.GET, false, false)));
         }
 
+        [Fact]
+        public void ShapeTagsWriteWhenTheirShapeWasNeverAskedFor()
+        {
+            Assert.Equal(2, BitConverter.ToUInt16(Written(new PlaceTag(new SwfRect(0, 0, 20, 20)).Write), 0) >> 6);
+            Assert.Equal(22, BitConverter.ToUInt16(Written(new RemoveTag(new SwfRect(0, 0, 20, 20)).Write), 0) >> 6);
+        }
+
+        [Fact]
+        public void ConcatenatedMatricesKeepFixedPointFactorsAndTwips()
+        {
+            var m = new SwfMatrix(2 << 16, 3 << 16, 0, 0, 100, 200);
+            var one = new SwfMatrix();
+            one.Concatenate(m);
+            m.Concatenate(new SwfMatrix());
+            Assert.Equal((2 << 16, 3 << 16, 0, 0, 100, 200), (one.scaleX, one.scaleY, one.rotateSkew0, one.rotateSkew1, one.translateX, one.translateY));
+            Assert.True(m.Equals(one));
+        }
+
+        [Fact]
+        public void CombinedColorTransformsMultiplyInEightDotEightAndWidenTheirFields()
+        {
+            var expected = Written(new AlphaColorTransform(true, true, 1000, 0, 0, 0, 128, 256, 256, 128).WriteTo);
+            var alpha = AlphaColorTransform.FromOpacity(0.5);
+            alpha.Combine(new AlphaColorTransform(true, true, 1000, 0, 0, 0, 128, 256, 256, 256));
+            Assert.Equal(expected, Written(alpha.WriteTo));
+            var color = AlphaColorTransform.FromOpacity(0.5);
+            color.Combine(new ColorTransform(true, true, 1000, 0, 0, 128, 256, 256));
+            Assert.Equal(expected, Written(color.WriteTo));
+        }
+
         private static byte[] Actions(FActionRecord action)
         {
+            return Written(action.Serialize);
+        }
+
+        private static byte[] Written(Action<FSWFStream> write)
+        {
             var stream = new FSWFStream();
-            action.Serialize(stream);
+            write(stream);
             var ms = new MemoryStream();
             stream.DumpToMemory(ms);
             return ms.ToArray();

@@ -102,11 +102,12 @@ namespace C1.C1Flash.Base
 			if(other.hasMultTerms)
 			{
 				hasMultTerms = true;
-				this.redMult *= other.redMult;
-				this.greenMult *= other.greenMult;
-				this.blueMult *= other.blueMult;
-				this.alphaMult *= other.alphaMult;
+				this.redMult = this.redMult * other.redMult / 256;
+				this.greenMult = this.greenMult * other.greenMult / 256;
+				this.blueMult = this.blueMult * other.blueMult / 256;
+				this.alphaMult = this.alphaMult * other.alphaMult / 256;
 			}
+			this.bitCount = this.ComputeBitCount();
 		}
 
 		public void Combine(ColorTransform other)
@@ -125,10 +126,11 @@ namespace C1.C1Flash.Base
 			if(other.hasMultTerms)
 			{
 				hasMultTerms = true;
-				this.redMult *= other.redMult;
-				this.greenMult *= other.greenMult;
-				this.blueMult *= other.blueMult;
+				this.redMult = this.redMult * other.redMult / 256;
+				this.greenMult = this.greenMult * other.greenMult / 256;
+				this.blueMult = this.blueMult * other.blueMult / 256;
 			}
+			this.bitCount = this.ComputeBitCount();
 		}
 
 		public override void WriteTo(FSWFStream stream)

@@ -67,6 +67,7 @@ namespace C1.C1Flash.Base
 			Matrix matrix = this.ToMatrix(this);
 			matrix.Rotate(angle);
 			this.FromMatrix(matrix);
+			matrix.Dispose();
 		}
 
 		public void ScaleBy(float scaleXFactor, float scaleYFactor)
@@ -74,6 +75,7 @@ namespace C1.C1Flash.Base
 			Matrix matrix = this.ToMatrix(this);
 			matrix.Scale(scaleXFactor, scaleYFactor);
 			this.FromMatrix(matrix);
+			matrix.Dispose();
 		}
 
 		public void Scale(float scaleXFactor, float scaleYFactor)
@@ -81,14 +83,19 @@ namespace C1.C1Flash.Base
 			Matrix matrix = this.ToMatrix(this);
 			matrix.Scale(scaleXFactor, scaleYFactor);
 			this.FromMatrix(matrix);
+			matrix.Dispose();
 		}
 
 		public void Concatenate(SwfMatrix other)
 		{
 			Matrix matrix = this.ToMatrix(this);
 			Matrix otherMatrix = this.ToMatrix(other);
+			// this matrix's 16.16 factors as plain numbers, so the product keeps 16.16 factors and twips
+			matrix.Scale(1f / (1 << 16), 1f / (1 << 16));
 			matrix.Multiply(otherMatrix);
 			this.FromMatrix(matrix);
+			matrix.Dispose();
+			otherMatrix.Dispose();
 		}
 
 		public void Reset()

@@ -31,7 +31,7 @@ namespace C1.C1Flash.Base
 
 			fstream.WriteWord(this.CharacterId());			
 			this.bounds.Write(fstream);
-			this._frame.Write(fstream);
+			this.ClipActions.Write(fstream);
 
 			bw.WriteTagHeader(TagCode.DefineShape, fstream.Size, fstream);			
 		}
@@ -66,7 +66,7 @@ namespace C1.C1Flash.Base
 
 			fstream.WriteWord(this.CharacterId());			
 			this.bounds.Write(fstream);
-			this._frame.Write(fstream);
+			this.ClipActions.Write(fstream);
 
 			bw.WriteTagHeader(TagCode.DefineShape2, fstream.Size, fstream);			
 		}
