@@ -282,7 +282,7 @@ namespace C1.C1Flash.Base
 				{
 					for(channel = 0; channel < channels; channel++)
 					{
-						difference = Math.Abs((int) samples[channels] - (int) samples[0]);
+						difference = (position + channels < samples.Length ? Math.Abs((int) samples[position + channels] - (int) samples[position]) : 0);
 						stepIndex = 0;
 						while(stepIndex < 63 && AdpcmEncoder.stepSizes[stepIndex] < difference)
 						{

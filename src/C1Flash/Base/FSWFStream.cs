@@ -405,12 +405,12 @@ namespace C1.C1Flash.Base
             int writtenBytes = 0;
             try
             {
-                FileStream file = File.Open(swfFile, FileMode.Create, FileAccess.Write, FileShare.Read);
+                using (FileStream file = File.Open(swfFile, FileMode.Create, FileAccess.Write, FileShare.Read))
+                {
+                    writtenBytes = DumpStreamToSWF(file);
 
-                writtenBytes = DumpStreamToSWF(file);
-
-                file.Flush();
-                file.Close();
+                    file.Flush();
+                }
             }
             catch (System.Exception)
             {
