@@ -182,5 +182,11 @@ namespace C1Flash.Tests
                 Assert.Same(under, panel.SelectedElement);
             }
         }
+
+        [Fact]
+        public void MessagePointsPackXInTheLowWordAndYInTheHighWord()
+        {
+            Assert.Equal(0x0014FFFB, (int)C1.C1Flash.Util.NativeMethods.PointToLParam(new Point(-5, 20)));
+        }
     }
 }

@@ -105,10 +105,10 @@ namespace C1.C1Flash.Util
 
 		// ScrollWindow
 		internal const int
-			ScrollWindowInvalidate  = 1,
-			ScrollWindowErase       = 2,
-			ScrollWindowSmooth      = 4,
-			ScrollWindowChildren    = 16;
+			ScrollWindowInvalidate  = 2,
+			ScrollWindowErase       = 4,
+			ScrollWindowSmooth      = 16,
+			ScrollWindowChildren    = 1;
 
 		#endregion
 
@@ -218,14 +218,14 @@ namespace C1.C1Flash.Util
 
 		internal static Int32 ScrollWindow(IntPtr hWnd, ref NativeRect scroll, Int32 dx, Int32 dy)
 		{
-			uint uFlags = ScrollWindowErase;
+			uint uFlags = ScrollWindowInvalidate | ScrollWindowErase;
 			return ScrollWindowEx(hWnd, dx, dy, ref scroll, ref scroll,
 				IntPtr.Zero, IntPtr.Zero, uFlags);
 		}
 
 		internal static IntPtr PointToLParam(Point P)
 		{
-			return (IntPtr)(P.X | (P.Y << 16));
+			return (IntPtr)((P.X & 0xFFFF) | (P.Y << 16));
 		}
 
 		#region Methods - Common
