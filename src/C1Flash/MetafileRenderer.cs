@@ -65,7 +65,7 @@ namespace C1.C1Flash
 
 		// current path
 		private PointF _last_move_to;
-		private bool _forwardArc; // arc is forward; otherwise backward
+		private bool _forwardArc; // arc is forward (counter-clockwise, the default); otherwise backward
 		private FillMode _fillMode;
 		private GraphicsPath _path;
 		private bool _isInPath;
@@ -235,6 +235,8 @@ namespace C1.C1Flash
 			_hdc = IntPtr.Zero;
 
 			_handleTable.Clear();
+			if (_metafile != mf)
+				_metafile.Dispose();
 		}
 
 		internal static SizeF GetImageSizeInPoints(Image img)
@@ -530,7 +532,7 @@ namespace C1.C1Flash
 					break;
 
 				case EmfPlusRecordType.EmfSetArcDirection:
-					_forwardArc = (reader.ReadInt32() == AD_CLOCKWISE);
+					_forwardArc = (reader.ReadInt32() != AD_CLOCKWISE);
 					break;
 
 				case EmfPlusRecordType.EmfBeginPath:
@@ -1608,7 +1610,7 @@ namespace C1.C1Flash
 					// Pixels vs Points: down: (0; positive), up: (0; negative)
 					if (c.Y < a.Y) font.d = -font.d;
 				}
-				uf_angle = font.d / 10;
+				uf_angle = font.d / 10f;
 			}
 
 			#region IDisposable Members
