@@ -172,7 +172,12 @@ namespace C1.C1Flash
 
 		public int ComputePixelHash()
 		{
-			return _buffer.GetHashCode();
+			var hash = _lengthMask;
+			for (var i = _startMask; i < _startMask + _lengthMask; i++)
+			{
+				hash = hash * 31 + _buffer[i];
+			}
+			return hash;
 		}
 
 		public bool IsSameAs(object o)
