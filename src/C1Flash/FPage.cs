@@ -1431,7 +1431,7 @@ namespace C1.C1Flash
         internal static FEditText BuildTextBox(string A_0, Font A_1, Brush A_2, RectangleF A_3, bool A_4, StringFormat A_5)
         {
             bool autoWrap = true;
-            StringFormatFlags format = A_5.FormatFlags;
+            StringFormatFlags format = A_5 != null ? A_5.FormatFlags : 0;
             FAlignment font = FAlignment.Left;
 
             if (A_5 != null)
@@ -1467,7 +1467,7 @@ namespace C1.C1Flash
             {
                 SizeF size = MeasureString(A_0, A_1, A_3.Width, A_5);
                 int num3 = (int)(size.Height * 20f);
-                if (A_5.LineAlignment == StringAlignment.Center)
+                if (A_5 != null && A_5.LineAlignment == StringAlignment.Center)
                 {
                     int num4 = (num3 - rectangle.Height) / 2;
                     if (num4 > 0)
@@ -1480,7 +1480,7 @@ namespace C1.C1Flash
                     }
                 }
 
-                if (A_5.LineAlignment == StringAlignment.Far)
+                if (A_5 != null && A_5.LineAlignment == StringAlignment.Far)
                 {
                     rectangle.Offset(0, (int)rectangle.Height - num3);
                 }
@@ -1498,7 +1498,7 @@ namespace C1.C1Flash
                     rectangle.Size = ToTwips(size);
                 }
 
-                if (A_5.LineAlignment == StringAlignment.Center)
+                if (A_5 != null && A_5.LineAlignment == StringAlignment.Center)
                 {
                     int num4 = (height - rectangle.Height) / 2;
                     if (num4 < 0)
@@ -1507,7 +1507,7 @@ namespace C1.C1Flash
                     }
                 }
 
-                if (A_5.LineAlignment == StringAlignment.Far)
+                if (A_5 != null && A_5.LineAlignment == StringAlignment.Far)
                 {
                     rectangle = new Rectangle(rectangle.Left, rectangle.Bottom - height, rectangle.Width, rectangle.Height);
                 }
@@ -1833,7 +1833,7 @@ namespace C1.C1Flash
             int lccol = 0;
             int count = A_0.Length;
             bool wrap = false;
-            bool autoWrap = (A_3.FormatFlags & StringFormatFlags.NoWrap) == 0;
+            bool autoWrap = A_3 == null || (A_3.FormatFlags & StringFormatFlags.NoWrap) == 0;
             int i;
             for (i = 0; i < count; i++)
             {

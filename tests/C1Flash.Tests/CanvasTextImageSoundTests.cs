@@ -116,6 +116,22 @@ namespace C1Flash.Tests
         }
 
         [Fact]
+        public void DrawStringWithANullFormatLaysOutAsTheDefaultFormat()
+        {
+            var canvas = new C1FlashCanvas(300, 200);
+            var font = new Font("DejaVu Sans", 12f);
+            foreach (var format in new[] { null, StringFormat.GenericDefault })
+            {
+                canvas.DrawString("Hello world", font, Brushes.Red, new RectangleF(10, 20, 60, 50), format);
+                canvas.DrawString("Hi", font, Brushes.Red, new PointF(5, 5), format);
+            }
+            var texts = SwfReader.Render(canvas).OfCode(37).ConvertAll(t => new EditText(t.Body));
+            Assert.Equal(4, texts.Count);
+            for (int i = 0; i < 2; i++)
+                Assert.Equal((texts[i + 2].Bounds, texts[i + 2].Flags, texts[i + 2].Align), (texts[i].Bounds, texts[i].Flags, texts[i].Align));
+        }
+
+        [Fact]
         public void MeasureStringCountsWrappedAndBrokenLines()
         {
             var font = new Font("DejaVu Sans", 10f);
