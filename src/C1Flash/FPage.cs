@@ -1881,7 +1881,8 @@ namespace C1.C1Flash
                     }
 
                     list.Add(new Point(lccol, lastSplitIndex - lccol + 1));
-                    i = lccol = lastSplitIndex + 1;
+                    lccol = lastSplitIndex + 1;
+                    i = lastSplitIndex;
 
                     wrap = false;
                     lastSplitIndex = -1;
@@ -2040,9 +2041,11 @@ namespace C1.C1Flash
                 return 0;
             }
 
-            FileStream fs = File.OpenRead(fileName);
-            SoundDefinition soundData = new WavSoundDefinition(fs, a8.d);
-            fs.Close();
+            SoundDefinition soundData;
+            using (FileStream fs = File.OpenRead(fileName))
+            {
+                soundData = new WavSoundDefinition(fs, a8.d);
+            }
 
             PlaceObject soundInfo = new PlaceObject(PlaceObject.PlaceFlags.Move, false, false, false, false, 0, 0, 0, 0, null);
             
