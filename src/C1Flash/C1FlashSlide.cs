@@ -736,7 +736,7 @@ namespace C1.C1Flash
 				case ButtonState.Normal:
 					offset = 0;
 					break;
-				case ButtonState.Checked:
+				case ButtonState.Flat:
 					offset = 1;
 					break;
 				case ButtonState.Pushed:
@@ -781,7 +781,7 @@ namespace C1.C1Flash
 			if (imageIndex == 0)
 				img = RenderButtonImage(isFirst, System.Windows.Forms.ButtonState.Flat);
 			else
-				img = LoadButtonImage(imageIndex, isFirst, ButtonState.Normal);
+				img = LoadButtonImage(imageIndex, isFirst, ButtonState.Flat);
 
 			FImage image2 = new FImage(rect, img);
 			img.Dispose();
