@@ -45,12 +45,13 @@ namespace C1.C1Flash.Design
 			// The verb does nothing when the component is not a C1FlashSlide.
 			if (slide != null)
 			{
-				SlideDesigner.SlideDesigner d = new SlideDesigner.SlideDesigner(slide);
-
-				DialogResult dr = d.ShowDialog();
-				if (dr == DialogResult.OK)
+				using (SlideDesigner.SlideDesigner d = new SlideDesigner.SlideDesigner(slide))
 				{
-					_OnChanged();
+					DialogResult dr = d.ShowDialog();
+					if (dr == DialogResult.OK)
+					{
+						_OnChanged();
+					}
 				}
 			}
 		}
