@@ -219,8 +219,8 @@ namespace C1.C1Flash
                 tags.b(bitmap);
             }
 
-            SpriteTag2 shape = new SpriteTag2(new SwfRect(bounds));
-            ShapeDefinition definition = shape.GetActions();
+            DefineShape3Tag shape = new DefineShape3Tag(new SwfRect(bounds));
+            ShapeDefinition definition = shape.GetShape();
             uint fill = 0;
             uint line = 0;
             switch (_fillKind)

@@ -23,8 +23,8 @@ namespace C1Flash.Tests
         [Fact]
         public void ShapeTagsWriteWhenTheirShapeWasNeverAskedFor()
         {
-            Assert.Equal(2, BitConverter.ToUInt16(Written(new PlaceTag(new SwfRect(0, 0, 20, 20)).Write), 0) >> 6);
-            Assert.Equal(22, BitConverter.ToUInt16(Written(new RemoveTag(new SwfRect(0, 0, 20, 20)).Write), 0) >> 6);
+            Assert.Equal(2, BitConverter.ToUInt16(Written(new DefineShapeTag(new SwfRect(0, 0, 20, 20)).Write), 0) >> 6);
+            Assert.Equal(22, BitConverter.ToUInt16(Written(new DefineShape2Tag(new SwfRect(0, 0, 20, 20)).Write), 0) >> 6);
         }
 
         [Fact]

@@ -1,14 +1,14 @@
 namespace C1.C1Flash.Base
 {
-	internal class SpriteTag2 : CharacterTag
+	internal class DefineShape3Tag : CharacterTag
 	{
 		private SwfRect bounds;
 		private ShapeDefinition definition;
-		public SpriteTag2(SwfRect bounds)
+		public DefineShape3Tag(SwfRect bounds)
 		{
 			this.bounds = bounds;
 		}
-		public ShapeDefinition GetActions()
+		public ShapeDefinition GetShape()
 		{
 			if (this.definition == null)
 			{
@@ -22,7 +22,7 @@ namespace C1.C1Flash.Base
 			FSWFStream bw = new FSWFStream();
 			bw.WriteWord(this.CharacterId());
 			this.bounds.Write(bw);
-			this.GetActions().Write(bw);
+			this.GetShape().Write(bw);
 			stream.WriteTagHeader(TagCode.DefineShape3, bw.Size, bw);
 		}
 	}

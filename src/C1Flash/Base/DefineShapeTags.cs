@@ -3,25 +3,25 @@ using System.Drawing.Drawing2D;
 
 namespace C1.C1Flash.Base
 {
-	#region DEFSPRITE
-	internal class PlaceTag : CharacterTag
+	#region DEFINESHAPE
+	internal class DefineShapeTag : CharacterTag
 	{
 		private SwfRect bounds;
-		private ShapeDefinition _frame;
+		private ShapeDefinition _shape;
 
-		public PlaceTag(SwfRect obj) :
+		public DefineShapeTag(SwfRect obj) :
 			base()
 		{
 			this.bounds = obj;
 		}
 
-		public ShapeDefinition ClipActions
+		public ShapeDefinition Shape
 		{ 
 			get
 			{
-				if (this._frame == null)
-					this._frame = new ShapeDefinition(); 
-				return this._frame;
+				if (this._shape == null)
+					this._shape = new ShapeDefinition(); 
+				return this._shape;
 			}
 		}
 
@@ -31,32 +31,32 @@ namespace C1.C1Flash.Base
 
 			fstream.WriteWord(this.CharacterId());			
 			this.bounds.Write(fstream);
-			this.ClipActions.Write(fstream);
+			this.Shape.Write(fstream);
 
 			bw.WriteTagHeader(TagCode.DefineShape, fstream.Size, fstream);			
 		}
 	}
 	#endregion
 
-	#region DEFMOVIECLIP
-	internal class RemoveTag : CharacterTag
+	#region DEFINESHAPE2
+	internal class DefineShape2Tag : CharacterTag
 	{
 		private SwfRect bounds;
-		private ShapeDefinition _frame;
+		private ShapeDefinition _shape;
 
-		public RemoveTag(SwfRect obj) :
+		public DefineShape2Tag(SwfRect obj) :
 			base()
 		{
 			this.bounds = obj;
 		}
 
-		public ShapeDefinition ClipActions
+		public ShapeDefinition Shape
 		{ 
 			get
 			{
-				if (this._frame == null)
-					this._frame = new ShapeDefinition(); 
-				return this._frame;
+				if (this._shape == null)
+					this._shape = new ShapeDefinition(); 
+				return this._shape;
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace C1.C1Flash.Base
 
 			fstream.WriteWord(this.CharacterId());			
 			this.bounds.Write(fstream);
-			this.ClipActions.Write(fstream);
+			this.Shape.Write(fstream);
 
 			bw.WriteTagHeader(TagCode.DefineShape2, fstream.Size, fstream);			
 		}
