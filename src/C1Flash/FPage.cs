@@ -2047,15 +2047,15 @@ namespace C1.C1Flash
                 soundData = new WavSoundDefinition(fs, a8.d);
             }
 
-            PlaceObject soundInfo = new PlaceObject(PlaceObject.PlaceFlags.Move, false, false, false, false, 0, 0, 0, 0, null);
+            SoundInfoRecord soundInfo = new SoundInfoRecord(SoundInfoRecord.SyncFlags.NoMultiple, false, false, false, false, 0, 0, 0, 0, null);
             
-            RemoveObjectTag placeSound = new RemoveObjectTag((byte)soundData.FormatFlags, soundData.Channels, (ushort)soundData.SampleCount);            
+            SoundStreamHeadTag streamHead = new SoundStreamHeadTag((byte)soundData.FormatFlags, soundData.Channels, (ushort)soundData.SampleCount);            
 
             TagCollection tags = this.movie.Frames(this.frameIndex).a();
-            tags.b(placeSound);
+            tags.b(streamHead);
             tags.b(soundData);
             
-            SpriteTag record = new SpriteTag(soundData.CharacterId(), soundInfo);
+            StartSoundTag record = new StartSoundTag(soundData.CharacterId(), soundInfo);
             tags.b(record);
             return soundData.CharacterId();
         }
@@ -2072,9 +2072,9 @@ namespace C1.C1Flash
                 movie.Frames(frameIndex).AddAction(new FActionStopSounds());
                 return;
             }
-            PlaceObject soundInfo = new PlaceObject(PlaceObject.PlaceFlags.Character, false, false, false, false, 0, 0, 0, 0, null);
+            SoundInfoRecord soundInfo = new SoundInfoRecord(SoundInfoRecord.SyncFlags.Stop, false, false, false, false, 0, 0, 0, 0, null);
             TagCollection tags = movie.Frames(frameIndex).a();            
-            SpriteTag record = new SpriteTag(soundID, soundInfo);
+            StartSoundTag record = new StartSoundTag(soundID, soundInfo);
             tags.b(record);
         }
     }

@@ -233,13 +233,13 @@ namespace C1.C1Flash.Base
         }
     }
 
-    internal class RemoveObjectTag : CharacterTag
+    internal class SoundStreamHeadTag : CharacterTag
     {
         private byte playbackFlags;
         private SoundType soundType;
         private ushort sampleCount;
 
-        public RemoveObjectTag(byte playbackFlags, SoundType soundType, ushort sampleCount)
+        public SoundStreamHeadTag(byte playbackFlags, SoundType soundType, ushort sampleCount)
         {
             this.playbackFlags = playbackFlags;
             this.soundType = soundType;

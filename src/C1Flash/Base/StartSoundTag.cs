@@ -1,21 +1,21 @@
 namespace C1.C1Flash.Base
 {
-    internal class SpriteTag : TagBase
+    internal class StartSoundTag : TagBase
     {
         private ushort id;
-        private PlaceObject placeObject;
+        private SoundInfoRecord soundInfo;
 
-        public SpriteTag(ushort id, PlaceObject placeObject) : base()
+        public StartSoundTag(ushort id, SoundInfoRecord soundInfo) : base()
         {
             this.id = id;
-            this.placeObject = placeObject;
+            this.soundInfo = soundInfo;
         }
 
         public override void Write(FSWFStream stream)
         {
             FSWFStream buffer = new FSWFStream();
             buffer.WriteWord(this.id);
-            this.placeObject.Write(buffer);
+            this.soundInfo.Write(buffer);
             stream.WriteTagHeader(TagCode.StartSound, buffer.Size, buffer);
         }
     }
