@@ -253,7 +253,7 @@ namespace C1.C1Flash
             // skip the background tag when the color is empty or white
             if (!_bgColor.IsEmpty && (!_bgColor.Equals(Color.White)))
             {
-                var set = new NestedTagWriter(new SwfColor(_bgColor, false));
+                var set = new SetBackgroundColorTag(new SwfColor(_bgColor, false));
                 writer.AddTag(set);
             }
             for (int i = 0; i < _frameCount; i++)
@@ -269,7 +269,7 @@ namespace C1.C1Flash
                     }
                     writer.AddTag(dobj);
                 }
-                    writer.AddTag(new EndTag());
+                    writer.AddTag(new ShowFrameTag());
             }
             return writer;
         }

@@ -57,7 +57,7 @@ namespace C1.C1Flash
         /// <param name="obj">The object to remove.</param>
         public void RemoveObject(FObject obj)
         {
-            _tags.b(new WordTag(obj.Depth));
+            _tags.b(new RemoveObject2Tag(obj.Depth));
         }
 
         /// <summary>

@@ -216,11 +216,11 @@ namespace C1.C1Flash.Base
     /// <summary>
     /// A tag holding raw bytes
     /// </summary>
-    internal class RawDataTag : CharacterTag
+    internal class JpegTablesTag : CharacterTag
     {
         private byte[] data;
 
-        public RawDataTag(byte[] data)
+        public JpegTablesTag(byte[] data)
         {
             this.data = data;
         }

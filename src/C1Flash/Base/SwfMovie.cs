@@ -23,7 +23,7 @@ namespace C1.C1Flash.Base
 
 		public void AddTag(SwfTag tag)
 		{
-			if(tag.IsEnd())
+			if(tag.IsShowFrame())
 			{
 				this.frameCount++;
 			}

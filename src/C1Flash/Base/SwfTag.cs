@@ -10,7 +10,7 @@ namespace C1.C1Flash.Base
         {
         }
 
-        internal virtual bool IsEnd()
+        internal virtual bool IsShowFrame()
         {
             return false;
         }

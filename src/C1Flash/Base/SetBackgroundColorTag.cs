@@ -2,11 +2,11 @@ using System.Drawing;
 
 namespace C1.C1Flash.Base
 {
-	internal class NestedTagWriter : TagBase
+	internal class SetBackgroundColorTag : TagBase
 	{
 		private SwfColor color;
 
-		public NestedTagWriter(SwfColor obj) :
+		public SetBackgroundColorTag(SwfColor obj) :
 			base()
 		{
 			this.color = obj;

@@ -1,8 +1,8 @@
 namespace C1.C1Flash.Base
 {
-    internal class EndTag : TagBase
+    internal class ShowFrameTag : TagBase
     {
-        public EndTag() : base()
+        public ShowFrameTag() : base()
         {
         }
 
@@ -11,7 +11,7 @@ namespace C1.C1Flash.Base
             stream.WriteTagHeader(TagCode.ShowFrame, 0u, null);
         }
 
-        internal override bool IsEnd()
+        internal override bool IsShowFrame()
         {
             return true;
         }

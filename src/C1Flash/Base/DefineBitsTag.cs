@@ -1,10 +1,10 @@
 namespace C1.C1Flash.Base
 {
-    internal class BinaryDataTag : CharacterTag
+    internal class DefineBitsTag : CharacterTag
     {
         private byte[] data;
 
-        public BinaryDataTag(byte[] data) : base()
+        public DefineBitsTag(byte[] data) : base()
         {
             this.data = data;
         }
