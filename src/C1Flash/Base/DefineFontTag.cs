@@ -108,7 +108,7 @@ namespace C1.C1Flash.Base
             return (ushort) FSWFStream.MinBits((uint) (this.glyphs.Count - 1), 0);
         }
 
-        public void AddKerning(OffsetPairTag kerning)
+        public void AddKerning(KerningRecord kerning)
         {
             this.kernings.Add(kerning);
         }
@@ -117,11 +117,11 @@ namespace C1.C1Flash.Base
         {
             shape.fillBits = 1u;
             shape.lineBits = 0u;
-            ActionEntry entry = new ActionEntry();
-            entry.Offset = advance;
-            entry.Condition = bounds;
-            entry.Order = code;
-            entry.Action = shape;
+            GlyphEntry entry = new GlyphEntry();
+            entry.Advance = advance;
+            entry.Bounds = bounds;
+            entry.Code = code;
+            entry.Shape = shape;
             this.glyphs.Add(entry);
         }
 
@@ -133,7 +133,7 @@ namespace C1.C1Flash.Base
             for (int index = 0; index < count; index++)
             {
                 shapes[index] = new FSWFStream();
-                ((ActionEntry) this.glyphs[index]).Action.Write(shapes[index]);
+                ((GlyphEntry) this.glyphs[index]).Shape.Write(shapes[index]);
                 shapes[index].FlushBits();
                 shapesSize += shapes[index].Size;
             }
@@ -179,9 +179,9 @@ namespace C1.C1Flash.Base
             {
                 buffer.Append(shape);
             }
-            foreach (ActionEntry entry in this.glyphs)
+            foreach (GlyphEntry entry in this.glyphs)
             {
-                buffer.WriteWord(entry.Order);
+                buffer.WriteWord(entry.Code);
             }
 
             if (this.hasLayout)
@@ -189,16 +189,16 @@ namespace C1.C1Flash.Base
                 buffer.WriteWord((uint) (ushort) this.ascent);
                 buffer.WriteWord((uint) (ushort) this.descent);
                 buffer.WriteWord((uint) (ushort) this.leading);
-                foreach (ActionEntry entry in this.glyphs)
+                foreach (GlyphEntry entry in this.glyphs)
                 {
-                    buffer.WriteWord((uint) (ushort) entry.Offset);
+                    buffer.WriteWord((uint) (ushort) entry.Advance);
                 }
-                foreach (ActionEntry entry in this.glyphs)
+                foreach (GlyphEntry entry in this.glyphs)
                 {
-                    entry.Condition.Write(buffer);
+                    entry.Bounds.Write(buffer);
                 }
                 buffer.WriteWord((uint) this.kernings.Count);
-                foreach (OffsetPairTag kerning in this.kernings)
+                foreach (KerningRecord kerning in this.kernings)
                 {
                     kerning.IsWide(true);
                     kerning.Write(buffer);

@@ -1,13 +1,13 @@
 namespace C1.C1Flash.Base
 {
-    internal class OffsetPairTag : SwfTag
+    internal class KerningRecord : SwfTag
     {
         private bool isWide;
         private ushort firstCode;
         private ushort secondCode;
         private short adjustment;
 
-        public OffsetPairTag(ushort firstCode, ushort secondCode, short adjustment) : base()
+        public KerningRecord(ushort firstCode, ushort secondCode, short adjustment) : base()
         {
             this.isWide = false;
             this.firstCode = firstCode;
