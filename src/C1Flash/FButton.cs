@@ -63,18 +63,18 @@ namespace C1.C1Flash
             _down.WriteDefinition(tags);
             _hitArea.WriteDefinition(tags);
 
-            ActionContainer button = new ActionContainer(false);
+            DefineButton2Tag button = new DefineButton2Tag(false);
             button.AddButtonRecord(new ButtonRecord2(false, false, false, true, _up.ID, 1, new SwfMatrix(), null));
             button.AddButtonRecord(new ButtonRecord2(false, false, true, false, _over.ID, 2, new SwfMatrix(), null));
             button.AddButtonRecord(new ButtonRecord2(false, true, false, false, _down.ID, 3, new SwfMatrix(), null));
             button.AddButtonRecord(new ButtonRecord2(true, false, false, false, _hitArea.ID, 4, new SwfMatrix(), null));
             for (int i = 0; i < _actions.Count; i++)
             {
-                ClipAction condAction = new ClipAction();
-                // FButtonEvent values are the condition bits; ClipAction keeps the bit of the equal ClipEventType
-                condAction.AddEvent((ClipEventType)(int)(FButtonEvent)_events[i]);
+                ButtonCondAction condAction = new ButtonCondAction();
+                // FButtonEvent values are the condition bits; ButtonCondAction keeps the bit of the equal ButtonCondition
+                condAction.AddEvent((ButtonCondition)(FButtonEvent)_events[i]);
                 condAction.Add((FActionRecord)_actions[i]);
-                button.AddClipAction(condAction);
+                button.AddCondAction(condAction);
             }
             tags.b(button);
             _id = button.CharacterId();

@@ -2,12 +2,12 @@ namespace C1.C1Flash.Base
 {
     using System.Collections;
 
-    internal class ClipAction : IFSerialize
+    internal class ButtonCondAction : IFSerialize
     {
         private uint eventFlags;
         private ArrayList actions = new ArrayList();
 
-        public ClipAction()
+        public ButtonCondAction()
         {
         }
 
@@ -30,43 +30,43 @@ namespace C1.C1Flash.Base
             this.eventFlags = 0u;
         }
 
-        public void AddEvent(ClipEventType eventType)
+        public void AddEvent(ButtonCondition eventType)
         {
             switch (eventType)
             {
-                case ClipEventType.Data:
+                case ButtonCondition.OverDownToIdle:
                     this.eventFlags |= 0x100u;
                     break;
 
-                case ClipEventType.KeyUp:
+                case ButtonCondition.IdleToOverDown:
                     this.eventFlags |= 0x80u;
                     break;
 
-                case ClipEventType.KeyDown:
+                case ButtonCondition.OutDownToIdle:
                     this.eventFlags |= 0x40u;
                     break;
 
-                case ClipEventType.MouseUp:
+                case ButtonCondition.OutDownToOverDown:
                     this.eventFlags |= 0x20u;
                     break;
 
-                case ClipEventType.MouseDown:
+                case ButtonCondition.OverDownToOutDown:
                     this.eventFlags |= 0x10u;
                     break;
 
-                case ClipEventType.MouseMove:
+                case ButtonCondition.OverDownToOverUp:
                     this.eventFlags |= 8u;
                     break;
 
-                case ClipEventType.Unload:
+                case ButtonCondition.OverUpToOverDown:
                     this.eventFlags |= 4u;
                     break;
 
-                case ClipEventType.EnterFrame:
+                case ButtonCondition.OverUpToIdle:
                     this.eventFlags |= 2u;
                     break;
 
-                case ClipEventType.Load:
+                case ButtonCondition.IdleToOverUp:
                     this.eventFlags |= 1u;
                     break;
             }

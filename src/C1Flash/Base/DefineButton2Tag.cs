@@ -2,20 +2,20 @@ namespace C1.C1Flash.Base
 {
     using System.Collections;
 
-    internal class ActionContainer : CharacterTag
+    internal class DefineButton2Tag : CharacterTag
     {
         private bool trackAsMenu;
-        private ArrayList clipActions = new ArrayList();
+        private ArrayList condActions = new ArrayList();
         private ArrayList buttonRecords = new ArrayList();
 
-        public ActionContainer(bool trackAsMenu) : base()
+        public DefineButton2Tag(bool trackAsMenu) : base()
         {
             this.trackAsMenu = trackAsMenu;
         }
 
-        public void AddClipAction(ClipAction action)
+        public void AddCondAction(ButtonCondAction action)
         {
-            this.clipActions.Add(action);
+            this.condActions.Add(action);
         }
 
         public void AddButtonRecord(ButtonRecord2 record)
@@ -37,10 +37,10 @@ namespace C1.C1Flash.Base
             uint actionOffset = records.Size + 2;
             buffer.WriteWord(actionOffset);
             buffer.Append(records);
-            int count = this.clipActions.Count;
+            int count = this.condActions.Count;
             for (int i = 0; i < count; i++)
             {
-                ClipAction action = (ClipAction) this.clipActions[i];
+                ButtonCondAction action = (ButtonCondAction) this.condActions[i];
                 if (i == (count - 1))
                 {
                     action.WriteLast(buffer);
