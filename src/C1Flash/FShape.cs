@@ -231,16 +231,16 @@ namespace C1.C1Flash
                 case 2:
                     SwfMatrix gradientMatrix = new SwfMatrix(geometry.Width * 2, geometry.Height * 2, 0, 0,
                         geometry.Left + geometry.Width / 2, geometry.Top + geometry.Height / 2);
-                    fill = (uint)definition.AddFillStyle(new ClipActionRecord(_linear, gradientMatrix, _gradient));
+                    fill = (uint)definition.AddFillStyle(new GradientFillStyle(_linear, gradientMatrix, _gradient));
                     break;
                 case 3:
                     SwfMatrix bitmapMatrix = new SwfMatrix(20 << 16, 20 << 16, 0, 0, 0, 0);
-                    fill = (uint)definition.AddFillStyle(new ButtonRecord(_imageFillType != FImageFillType.Tile, true, bitmap.CharacterId(), bitmapMatrix));
+                    fill = (uint)definition.AddFillStyle(new BitmapFillStyle(_imageFillType != FImageFillType.Tile, true, bitmap.CharacterId(), bitmapMatrix));
                     break;
             }
             if (hasLine)
             {
-                line = (uint)definition.AddIndexedFill(lineWidth, new SwfColor(_lineColor, true));
+                line = (uint)definition.AddLineStyle(lineWidth, new SwfColor(_lineColor, true));
             }
 
             bool first = true;

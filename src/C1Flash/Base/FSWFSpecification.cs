@@ -259,9 +259,9 @@ namespace C1.C1Flash.Base
         }
     }
 
-    internal class ActionRecord : SwfTag
+    internal class FillStyle : SwfTag
     {
-        public ActionRecord()
+        public FillStyle()
         {
         }
 
@@ -270,113 +270,113 @@ namespace C1.C1Flash.Base
         }
     }
 
-    internal class ClipActionRecord : ActionRecord
+    internal class GradientFillStyle : FillStyle
     {
-        public bool keyPressed;
-        private SwfMatrix handler;
-        private GradientList actions;
+        public bool linear;
+        private SwfMatrix matrix;
+        private GradientList gradient;
 
-        public ClipActionRecord(bool keyPressed, SwfMatrix handler, GradientList actions)
+        public GradientFillStyle(bool linear, SwfMatrix matrix, GradientList gradient)
         {
-            if (handler == null || actions == null)
+            if (matrix == null || gradient == null)
             {
                 throw new System.ArgumentNullException();
             }
-            this.keyPressed = keyPressed;
-            this.handler = handler;
-            this.actions = actions;
+            this.linear = linear;
+            this.matrix = matrix;
+            this.gradient = gradient;
         }
 
         public override void Write(FSWFStream fswf)
         {
-            fswf.WriteByte(this.keyPressed ? 0x10u : 0x12u);
-            this.handler.Write(fswf);
-            this.actions.Write(fswf);
+            fswf.WriteByte(this.linear ? 0x10u : 0x12u);
+            this.matrix.Write(fswf);
+            this.gradient.Write(fswf);
         }
 
-        public SwfMatrix Handler()
+        public SwfMatrix Matrix()
         {
-            return this.handler;
+            return this.matrix;
         }
 
-        public void SetHandler(SwfMatrix handler)
+        public void SetMatrix(SwfMatrix matrix)
         {
-            if (handler == null)
+            if (matrix == null)
             {
                 throw new System.ArgumentNullException();
             }
-            this.handler = handler;
+            this.matrix = matrix;
         }
 
-        public GradientList Actions()
+        public GradientList Gradient()
         {
-            return this.actions;
+            return this.gradient;
         }
 
-        public void SetActions(GradientList actions)
+        public void SetGradient(GradientList gradient)
         {
-            if (actions == null)
+            if (gradient == null)
             {
                 throw new System.ArgumentNullException();
             }
-            this.actions = actions;
+            this.gradient = gradient;
         }
     }
 
-    internal class ButtonRecord : ActionRecord
+    internal class BitmapFillStyle : FillStyle
     {
-        public bool isHitTest;
-        public bool isVisible;
-        public ushort depth;
-        private SwfMatrix action;
+        public bool clipped;
+        public bool smoothed;
+        public ushort bitmapId;
+        private SwfMatrix matrix;
 
-        public ButtonRecord(SwfMatrix action, ushort depth) : this(true, true, depth, action)
+        public BitmapFillStyle(SwfMatrix matrix, ushort bitmapId) : this(true, true, bitmapId, matrix)
         {
         }
 
-        public ButtonRecord(bool isHitTest, ushort depth, SwfMatrix action) : this(isHitTest, true, depth, action)
+        public BitmapFillStyle(bool clipped, ushort bitmapId, SwfMatrix matrix) : this(clipped, true, bitmapId, matrix)
         {
         }
 
-        public ButtonRecord(bool isHitTest, bool isVisible, ushort depth, SwfMatrix action)
+        public BitmapFillStyle(bool clipped, bool smoothed, ushort bitmapId, SwfMatrix matrix)
         {
-            if (action == null)
+            if (matrix == null)
             {
                 throw new System.ArgumentNullException();
             }
-            this.isHitTest = isHitTest;
-            this.isVisible = isVisible;
-            this.action = action;
-            this.depth = depth;
+            this.clipped = clipped;
+            this.smoothed = smoothed;
+            this.matrix = matrix;
+            this.bitmapId = bitmapId;
         }
 
         public override void Write(FSWFStream fswf)
         {
-            fswf.WriteByte((uint)(0x40 | (this.isHitTest ? 1 : 0) | (this.isVisible ? 0 : 2)));
-            fswf.WriteWord(this.depth);
-            this.action.Write(fswf);
+            fswf.WriteByte((uint)(0x40 | (this.clipped ? 1 : 0) | (this.smoothed ? 0 : 2)));
+            fswf.WriteWord(this.bitmapId);
+            this.matrix.Write(fswf);
         }
 
-        public SwfMatrix Action()
+        public SwfMatrix Matrix()
         {
-            return this.action;
+            return this.matrix;
         }
 
-        public void SetAction(SwfMatrix action)
+        public void SetMatrix(SwfMatrix matrix)
         {
-            if (action == null)
+            if (matrix == null)
             {
                 throw new System.ArgumentNullException();
             }
-            this.action = action;
+            this.matrix = matrix;
         }
     }
 
-    internal class ActionList : SwfTag
+    internal class FillStyleList : SwfTag
     {
-        private ArrayList actions = new ArrayList();
+        private ArrayList styles = new ArrayList();
 
-        public ActionList()
+        public FillStyleList()
         {
         }
 
@@ -384,19 +384,19 @@ namespace C1.C1Flash.Base
         {
             get
             {
-                return this.actions.Count;
+                return this.styles.Count;
             }
         }
 
-        public int Add(ActionRecord record)
+        public int Add(FillStyle record)
         {
-            this.actions.Add(record);
-            return this.actions.Count;
+            this.styles.Add(record);
+            return this.styles.Count;
         }
 
         public override void Write(FSWFStream fswf)
         {
-            int count = this.actions.Count;
+            int count = this.styles.Count;
             if (count >= 255)
             {
                 fswf.WriteByte(255u);
@@ -406,60 +406,60 @@ namespace C1.C1Flash.Base
             {
                 fswf.WriteByte((uint)count);
             }
-            foreach (ActionRecord record in this.actions)
+            foreach (FillStyle record in this.styles)
             {
                 record.Write(fswf);
             }
         }
     }
 
-    internal class IndexedColorEntry : SwfTag
+    internal class LineStyle : SwfTag
     {
         public SwfColor color;
-        public int index;
+        public int width;
 
-        public IndexedColorEntry(int index, SwfColor color)
+        public LineStyle(int width, SwfColor color)
         {
-            this.index = index;
+            this.width = width;
             this.color = color;
         }
 
         public override void Write(FSWFStream fswf)
         {
-            fswf.WriteWord((uint)this.index);
+            fswf.WriteWord((uint)this.width);
             this.color.WriteTo(fswf);
         }
     }
 
-    internal class GradientEntry : SwfTag
+    internal class MorphLineStyle : SwfTag
     {
         public SwfColor startColor;
         public SwfColor endColor;
-        public int startRatio;
-        public int endRatio;
+        public int startWidth;
+        public int endWidth;
 
-        public GradientEntry(int startRatio, int endRatio, SwfColor startColor, SwfColor endColor)
+        public MorphLineStyle(int startWidth, int endWidth, SwfColor startColor, SwfColor endColor)
         {
-            this.startRatio = startRatio;
-            this.endRatio = endRatio;
+            this.startWidth = startWidth;
+            this.endWidth = endWidth;
             this.startColor = startColor;
             this.endColor = endColor;
         }
 
         public override void Write(FSWFStream fswf)
         {
-            fswf.WriteWord((uint)this.startRatio);
-            fswf.WriteWord((uint)this.endRatio);
+            fswf.WriteWord((uint)this.startWidth);
+            fswf.WriteWord((uint)this.endWidth);
             this.startColor.WriteTo(fswf);
             this.endColor.WriteTo(fswf);
         }
     }
 
-    internal class ColorTable : SwfTag
+    internal class LineStyleList : SwfTag
     {
         private ArrayList entries = new ArrayList();
 
-        public ColorTable()
+        public LineStyleList()
         {
         }
 
@@ -471,7 +471,7 @@ namespace C1.C1Flash.Base
             }
         }
 
-        public int Add(IndexedColorEntry entry)
+        public int Add(LineStyle entry)
         {
             this.entries.Add(entry);
             return this.entries.Count;
@@ -489,7 +489,7 @@ namespace C1.C1Flash.Base
             {
                 fswf.WriteByte((uint)count);
             }
-            foreach (IndexedColorEntry entry in this.entries)
+            foreach (LineStyle entry in this.entries)
             {
                 entry.Write(fswf);
             }
@@ -679,11 +679,11 @@ namespace C1.C1Flash.Base
         private uint fillStyle0;
         private uint fillStyle1;
         private uint lineStyle;
-        private ActionList fillStyles;
-        private ColorTable lineStyles;
+        private FillStyleList fillStyles;
+        private LineStyleList lineStyles;
 
         public StyleChangeRecord(bool newStyles, bool lineStyleChange, bool fillStyle0Change, bool fillStyle1Change, bool moveTo,
-            int moveDeltaX, int moveDeltaY, uint fillStyle0, uint fillStyle1, uint lineStyle, ActionList fillStyles, ColorTable lineStyles)
+            int moveDeltaX, int moveDeltaY, uint fillStyle0, uint fillStyle1, uint lineStyle, FillStyleList fillStyles, LineStyleList lineStyles)
         {
             this.newStyles = newStyles;
             this.lineStyleChange = lineStyleChange;
@@ -760,45 +760,45 @@ namespace C1.C1Flash.Base
     internal class ShapeDefinition : SwfTag
     {
         internal bool useExtendedStyles;
-        private ActionList fillStyles;
-        private ColorTable lineStyles;
+        private FillStyleList fillStyles;
+        private LineStyleList lineStyles;
         private ArrayList records = new ArrayList();
 
         public ShapeDefinition()
         {
         }
 
-        public ShapeDefinition(ActionList fillStyles, ColorTable lineStyles)
+        public ShapeDefinition(FillStyleList fillStyles, LineStyleList lineStyles)
         {
             this.fillStyles = fillStyles;
             this.lineStyles = lineStyles;
         }
 
-        private ActionList FillStyles
+        private FillStyleList FillStyles
         {
             get
             {
                 if (this.fillStyles == null)
                 {
-                    this.fillStyles = new ActionList();
+                    this.fillStyles = new FillStyleList();
                 }
                 return this.fillStyles;
             }
         }
 
-        private ColorTable LineStyles
+        private LineStyleList LineStyles
         {
             get
             {
                 if (this.lineStyles == null)
                 {
-                    this.lineStyles = new ColorTable();
+                    this.lineStyles = new LineStyleList();
                 }
                 return this.lineStyles;
             }
         }
 
-        public int AddFillStyle(ActionRecord fillStyle)
+        public int AddFillStyle(FillStyle fillStyle)
         {
             return this.FillStyles.Add(fillStyle);
         }
@@ -806,20 +806,20 @@ namespace C1.C1Flash.Base
         public int AddSolidFill(SwfColor color)
         {
             color.hasAlpha = this.useExtendedStyles;
-            ActionRecord fillStyle = new ActionEndTag(color);
+            FillStyle fillStyle = new SolidFillStyle(color);
             return this.AddFillStyle(fillStyle);
         }
 
-        public int AddLineStyle(IndexedColorEntry lineStyle)
+        public int AddLineStyle(LineStyle lineStyle)
         {
             lineStyle.color.hasAlpha = this.useExtendedStyles;
             return this.LineStyles.Add(lineStyle);
         }
 
-        public int AddIndexedFill(int index, SwfColor color)
+        public int AddLineStyle(int width, SwfColor color)
         {
             color.hasAlpha = this.useExtendedStyles;
-            IndexedColorEntry lineStyle = new IndexedColorEntry(index, color);
+            LineStyle lineStyle = new LineStyle(width, color);
             return this.AddLineStyle(lineStyle);
         }
 
