@@ -187,27 +187,27 @@ namespace C1.C1Flash.Base
         }
     }
 
-    internal class PlaceObjectTag2 : CharacterTag
+    internal class DefineTextTag : CharacterTag
     {
         private SwfRect bounds;
         private SwfMatrix matrix;
         private bool extended;
         private ArrayList records = new ArrayList();
 
-        public PlaceObjectTag2(SwfRect bounds, SwfMatrix matrix)
+        public DefineTextTag(SwfRect bounds, SwfMatrix matrix)
         {
             this.bounds = bounds;
             this.matrix = matrix;
         }
 
-        public PlaceObjectTag2(SwfRect bounds, SwfMatrix matrix, bool extended)
+        public DefineTextTag(SwfRect bounds, SwfMatrix matrix, bool extended)
         {
             this.bounds = bounds;
             this.matrix = matrix;
             this.extended = extended;
         }
 
-        public void AddRecord(StyleIndexRecord record)
+        public void AddRecord(TextRecord record)
         {
             this.records.Add(record);
         }
@@ -847,78 +847,78 @@ namespace C1.C1Flash.Base
         }
     }
 
-    internal class StyleIndexRecord : SwfTag
+    internal class TextRecord : SwfTag
     {
-        protected int fillIndexBits;
-        protected int lineIndexBits;
+        protected int glyphBits;
+        protected int advanceBits;
 
-        public StyleIndexRecord()
+        public TextRecord()
         {
         }
 
-        public virtual int FillIndexBits()
+        public virtual int GlyphBits()
         {
             return 0;
         }
 
-        public virtual void SetFillIndexBits(int bits)
+        public virtual void SetGlyphBits(int bits)
         {
-            this.fillIndexBits = bits;
+            this.glyphBits = bits;
         }
 
-        public virtual int LineIndexBits()
+        public virtual int AdvanceBits()
         {
             return 0;
         }
 
-        public virtual void SetLineIndexBits(int bits)
+        public virtual void SetAdvanceBits(int bits)
         {
-            this.lineIndexBits = bits;
+            this.advanceBits = bits;
         }
     }
 
-    internal class IndexMapRecord : StyleIndexRecord
+    internal class GlyphTextRecord : TextRecord
     {
         private ArrayList pairs = new ArrayList();
 
-        public IndexMapRecord()
+        public GlyphTextRecord()
         {
         }
 
-        public void AddPair(ushort first, ushort second)
+        public void AddPair(ushort index, ushort advance)
         {
-            IndexPair pair = new IndexPair(first, second);
+            IndexPair pair = new IndexPair(index, advance);
             this.pairs.Add(pair);
         }
 
-        public override int FillIndexBits()
+        public override int GlyphBits()
         {
             int bits = 0;
             foreach (IndexPair pair in this.pairs)
             {
-                bits = (int)Math.Max(FSWFStream.MinBits(pair.first, 1), (uint)bits);
+                bits = (int)Math.Max(FSWFStream.MinBits(pair.index, 1), (uint)bits);
             }
             return bits;
         }
 
-        public override void SetFillIndexBits(int bits)
+        public override void SetGlyphBits(int bits)
         {
-            base.SetFillIndexBits(bits);
+            base.SetGlyphBits(bits);
         }
 
-        public override int LineIndexBits()
+        public override int AdvanceBits()
         {
             int bits = 0;
             foreach (IndexPair pair in this.pairs)
             {
-                bits = (int)Math.Max(FSWFStream.MinBits(pair.second, 1), (uint)bits);
+                bits = (int)Math.Max(FSWFStream.MinBits(pair.advance, 1), (uint)bits);
             }
             return bits;
         }
 
-        public override void SetLineIndexBits(int bits)
+        public override void SetAdvanceBits(int bits)
         {
-            base.SetLineIndexBits(bits);
+            base.SetAdvanceBits(bits);
         }
 
         public override void Write(FSWFStream fswf)
@@ -928,45 +928,45 @@ namespace C1.C1Flash.Base
             fswf.WriteBits((uint)count, 7);
             foreach (IndexPair pair in this.pairs)
             {
-                fswf.WriteBits(pair.first, (uint)this.fillIndexBits);
-                fswf.WriteBits(pair.second, (uint)this.lineIndexBits);
+                fswf.WriteBits(pair.index, (uint)this.glyphBits);
+                fswf.WriteBits(pair.advance, (uint)this.advanceBits);
             }
         }
 
         private class IndexPair
         {
-            public ushort first;
-            public ushort second;
+            public ushort index;
+            public ushort advance;
 
-            public IndexPair(ushort first, ushort second)
+            public IndexPair(ushort index, ushort advance)
             {
-                this.first = first;
-                this.second = second;
+                this.index = index;
+                this.advance = advance;
             }
         }
     }
 
-    internal class TransformRecord : StyleIndexRecord
+    internal class TextStyleRecord : TextRecord
     {
-        private bool hasIdentifiers;
+        private bool hasFont;
         private bool hasColor;
         private bool hasOffsetY;
         private bool hasOffsetX;
-        private ushort firstId;
+        private ushort fontId;
         private SwfColor color;
         private short offsetX;
         private short offsetY;
-        private ushort secondId;
+        private ushort textHeight;
 
-        public TransformRecord(bool hasIdentifiers, bool hasColor, bool hasOffsetX, bool hasOffsetY,
-            ushort firstId, ushort secondId, SwfColor color, short offsetX, short offsetY)
+        public TextStyleRecord(bool hasFont, bool hasColor, bool hasOffsetX, bool hasOffsetY,
+            ushort fontId, ushort textHeight, SwfColor color, short offsetX, short offsetY)
         {
-            this.hasIdentifiers = hasIdentifiers;
+            this.hasFont = hasFont;
             this.hasColor = hasColor;
             this.hasOffsetX = hasOffsetX;
             this.hasOffsetY = hasOffsetY;
-            this.firstId = firstId;
-            this.secondId = secondId;
+            this.fontId = fontId;
+            this.textHeight = textHeight;
             this.color = color;
             this.offsetX = offsetX;
             this.offsetY = offsetY;
@@ -976,13 +976,13 @@ namespace C1.C1Flash.Base
         {
             fswf.WriteBits(1u, 1);
             fswf.WriteBits(0u, 3);
-            fswf.WriteBits((uint)(this.hasIdentifiers ? 1 : 0), 1);
+            fswf.WriteBits((uint)(this.hasFont ? 1 : 0), 1);
             fswf.WriteBits((uint)(this.hasColor ? 1 : 0), 1);
             fswf.WriteBits((uint)(this.hasOffsetY ? 1 : 0), 1);
             fswf.WriteBits((uint)(this.hasOffsetX ? 1 : 0), 1);
-            if (this.hasIdentifiers)
+            if (this.hasFont)
             {
-                fswf.WriteWord(this.firstId);
+                fswf.WriteWord(this.fontId);
             }
             if (this.hasColor)
             {
@@ -996,9 +996,9 @@ namespace C1.C1Flash.Base
             {
                 fswf.WriteWord((uint)this.offsetY);
             }
-            if (this.hasIdentifiers)
+            if (this.hasFont)
             {
-                fswf.WriteWord(this.secondId);
+                fswf.WriteWord(this.textHeight);
             }
         }
     }
