@@ -1376,9 +1376,8 @@ namespace C1.C1Flash
             }
             else
             {
-                BitmapFormat af = BitmapFormat.f;
                 data = null;
-                fimg = new FImage(rect, af, A_0.GetImageSize.Width, A_0.GetImageSize.Height, false, alpha, data);
+                fimg = new FImage(rect, BitmapFormat.Rgb32, A_0.GetImageSize.Width, A_0.GetImageSize.Height, false, alpha, data);
             }
 
             fimg.Depth = NextDepth();

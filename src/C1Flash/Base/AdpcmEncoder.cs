@@ -282,7 +282,7 @@ namespace C1.C1Flash.Base
 				{
 					for(channel = 0; channel < channels; channel++)
 					{
-						difference = (position + channels < samples.Length ? Math.Abs((int) samples[position + channels] - (int) samples[position]) : 0);
+						difference = (position + channels < samples.Length ? Math.Abs(samples[position + channels] - samples[position]) : 0);
 						stepIndex = 0;
 						while(stepIndex < 63 && AdpcmEncoder.stepSizes[stepIndex] < difference)
 						{
@@ -296,7 +296,7 @@ namespace C1.C1Flash.Base
 				{
 					for(current = 0; current < channels; current++)
 					{
-						delta = (int) samples[position++] - (int) this.predictions[current];
+						delta = samples[position++] - this.predictions[current];
 						if(delta < 0)
 						{
 							signBit = 1 << this.codeSize - 1;

@@ -137,7 +137,7 @@ namespace C1.C1Flash.Base
 		{
 			stream.WriteBits((uint) (hasAddTerms ? 1 : 0), 1);
 			stream.WriteBits((uint) (hasMultTerms ? 1 : 0), 1);
-			stream.WriteBits((uint) this.bitCount, 4);
+			stream.WriteBits(this.bitCount, 4);
 			if(hasMultTerms)
 			{
 				stream.WriteBits((uint) this.redMult, this.bitCount);
@@ -170,8 +170,7 @@ namespace C1.C1Flash.Base
 			{
 				alpha = 1;
 			}
-			AlphaColorTransform transform = new AlphaColorTransform(false, true, 0, 0, 0, 0, 256, 256, 256, alpha);
-			return transform;
+			return new AlphaColorTransform(false, true, 0, 0, 0, 0, 256, 256, 256, alpha);
 		}
 	}
 }

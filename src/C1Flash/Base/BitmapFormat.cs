@@ -5,6 +5,6 @@ namespace C1.C1Flash.Base
     /// </summary>
     internal enum BitmapFormat : byte
     {
-        f = 5
+        Rgb32 = 5
     }
 }

@@ -17,7 +17,7 @@ namespace C1.C1Flash.Base
         {
             stream.WriteByte(154u);
             stream.WriteWord(1u);
-            stream.WriteBits((uint) ((int) this.method), 2u);
+            stream.WriteBits((uint) this.method, 2u);
             stream.WriteBits(0u, 4u);
             stream.WriteBits((uint) (this.loadTarget ? 1 : 0), 1u);
             stream.WriteBits((uint) (this.loadVariables ? 1 : 0), 1u);

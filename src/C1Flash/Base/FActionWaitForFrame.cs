@@ -16,7 +16,7 @@ namespace C1.C1Flash.Base
             stream.WriteByte(138u);
             stream.WriteWord(3u);
             stream.WriteWord(this.frameIndex);
-            stream.WriteByte((uint) this.skipCount);
+            stream.WriteByte(this.skipCount);
         }
     }
 }

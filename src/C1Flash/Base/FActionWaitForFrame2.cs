@@ -13,7 +13,7 @@ namespace C1.C1Flash.Base
         {
             stream.WriteByte(141u);
             stream.WriteWord(1u);
-            stream.WriteByte((uint) this.skipCount);
+            stream.WriteByte(this.skipCount);
         }
     }
 }

@@ -161,7 +161,7 @@ namespace C1.C1Flash.Base
                             soundInfo.size = SoundSize.Bits16;
                         }
 
-                        if (formatTag != 1u)
+                        if (formatTag != (uint)WaveFormatTag.Pcm)
                         {
                             reader.ReadUInt16();
                             return false;

@@ -41,11 +41,11 @@ namespace C1.C1Flash.Base
 
         public void WriteTo(FSWFStream fswf)
         {
-            fswf.WriteByte((uint)color.R);
-            fswf.WriteByte((uint)color.G);
-            fswf.WriteByte((uint)color.B);
+            fswf.WriteByte(color.R);
+            fswf.WriteByte(color.G);
+            fswf.WriteByte(color.B);
             if (hasAlpha)
-                fswf.WriteByte((uint)color.A);
+                fswf.WriteByte(color.A);
         }
     }
 
@@ -310,9 +310,7 @@ namespace C1.C1Flash.Base
 
         public void WriteByte(uint data)
         {
-            uint result = 0;
-            result = data << 24 >> 24;
-            WriteBits(result, 8);
+            WriteBits(data << 24 >> 24, 8);
         }
 
         /// <summary>
@@ -447,7 +445,7 @@ namespace C1.C1Flash.Base
             }
 
             ushort flags = (ushort)((identifier << 6) | (ushort)numBytes);
-            WriteWord((uint)flags);
+            WriteWord(flags);
 
             // Write Longer Flag
             if (requiresWordSize)

@@ -47,7 +47,7 @@ namespace C1.C1Flash.Base
 
 		public void Write(FSWFStream stream)
 		{
-			stream.WriteByte((uint) this.ratio);
+			stream.WriteByte(this.ratio);
 			this.color.WriteTo(stream);
 		}
 	}

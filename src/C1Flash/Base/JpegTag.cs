@@ -21,8 +21,7 @@ namespace C1.C1Flash.Base
                 throw new ArgumentException(Localizer.GetPhrase("Not a JPEG image."));
             MemoryStream stream = new MemoryStream();
             image.Save(stream, image.RawFormat);
-            byte[] buffer = stream.ToArray();
-            this.jpegData = buffer;
+            this.jpegData = stream.ToArray();
             stream.Close();
         }
 

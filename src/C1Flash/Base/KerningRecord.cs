@@ -24,8 +24,8 @@ namespace C1.C1Flash.Base
             }
             else
             {
-                stream.WriteByte(((uint) this.firstCode));
-                stream.WriteByte(((uint) this.secondCode));
+                stream.WriteByte(this.firstCode);
+                stream.WriteByte(this.secondCode);
             }
             stream.WriteWord((uint) this.adjustment);
         }

@@ -45,7 +45,7 @@ namespace C1.C1Flash.Base
         {
             FSWFStream buffer = new FSWFStream();
             buffer.WriteWord(this.CharacterId());
-            buffer.WriteByte((uint) ((int) this.format));
+            buffer.WriteByte((uint) this.format);
             buffer.WriteWord(this.width);
             buffer.WriteWord(this.height);
             if (this.colorCount > 0)

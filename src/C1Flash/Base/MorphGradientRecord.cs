@@ -79,9 +79,9 @@ namespace C1.C1Flash.Base
 
 		public void Write(FSWFStream stream)
 		{
-			stream.WriteByte((uint) this.startRatio);
+			stream.WriteByte(this.startRatio);
 			this.startColor.WriteTo(stream);
-			stream.WriteByte((uint) this.endRatio);
+			stream.WriteByte(this.endRatio);
 			this.endColor.WriteTo(stream);
 		}
 	}

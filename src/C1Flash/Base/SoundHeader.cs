@@ -84,7 +84,7 @@ namespace C1.C1Flash.Base
 		{
 			get
 			{
-				return(this.flags & 1) != 0;
+				return(this.flags & SoundHeader.StereoFlag) != 0;
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace C1.C1Flash.Base
 		{
 			get
 			{
-				return(ushort) (((this.flags & 1) != 0) ? 2 : 1);
+				return(ushort) (((this.flags & SoundHeader.StereoFlag) != 0) ? 2 : 1);
 			}
 		}
 
@@ -100,7 +100,7 @@ namespace C1.C1Flash.Base
 		{
 			get
 			{
-				return(this.flags & 2) == 0;
+				return(this.flags & SoundHeader.Sample16BitFlag) == 0;
 			}
 		}
 
@@ -108,7 +108,7 @@ namespace C1.C1Flash.Base
 		{
 			get
 			{
-				return(ushort) (((this.flags & 2) != 0) ? 16 : 8);
+				return(ushort) (((this.flags & SoundHeader.Sample16BitFlag) != 0) ? 16 : 8);
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace C1.C1Flash.Base
 		{
 			get
 			{
-				if((this.flags & 2) == 0)
+				if((this.flags & SoundHeader.Sample16BitFlag) == 0)
 				{
 					return 1;
 				}
@@ -164,7 +164,7 @@ namespace C1.C1Flash.Base
 		{
 			get
 			{
-				return (long) (this.sampleCount * this.FrameSize);
+				return this.sampleCount * this.FrameSize;
 			}
 		}
 

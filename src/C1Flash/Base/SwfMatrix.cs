@@ -46,10 +46,9 @@ namespace C1.C1Flash.Base
 			return FSWFStream.MinBits((uint) Math.Max(firstAbs, secondAbs), 1);
 		}
 
-		private System.Drawing.Drawing2D.Matrix ToMatrix(SwfMatrix source)
+		private Matrix ToMatrix(SwfMatrix source)
 		{
-			Matrix matrix = new System.Drawing.Drawing2D.Matrix(source.scaleX, source.rotateSkew0, source.rotateSkew1, source.scaleY, source.translateX, source.translateY);
-			return matrix;
+			return new Matrix(source.scaleX, source.rotateSkew0, source.rotateSkew1, source.scaleY, source.translateX, source.translateY);
 		}
 
 		private void FromMatrix(Matrix matrix)

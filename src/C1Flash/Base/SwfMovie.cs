@@ -53,7 +53,7 @@ namespace C1.C1Flash.Base
 
 		public void WriteMovie(FSWFStream stream, int width, int height, float frameRate)
 		{
-			for(int index = 0; index < 22; index++)
+			for(int index = 0; index < HeaderSize; index++)
 			{
 				stream.WriteByte(0);
 			}
