@@ -265,7 +265,7 @@ namespace C1.C1Flash
                     PlaceObject2Tag ds = dobj as PlaceObject2Tag;
                     if (ds != null)
                     {
-                        ds.SetMask(frame.ColorMatrix);
+                        ds.SetColorTransform(frame.ColorMatrix);
                     }
                     writer.AddTag(dobj);
                 }

@@ -90,11 +90,11 @@ namespace C1.C1Flash.Base
             stream.WriteTagHeader(TagCode.PlaceObject2, buffer.Size, buffer);
         }
 
-        internal void SetMask(AlphaColorTransform mask)
+        internal void SetColorTransform(AlphaColorTransform colorTransform)
         {
             if (this.colorTransform == null)
             {
-                this.colorTransform = mask;
+                this.colorTransform = colorTransform;
             }
         }
 
