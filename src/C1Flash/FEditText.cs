@@ -137,7 +137,7 @@ namespace C1.C1Flash
         /// </summary>
         internal override void WriteDefinition(TagCollection tags)
         {
-            DefineFontTag font = new DefineFontTag(_fontName, FontFlags.None, _bold, _italic);
+            DefineFont2Tag font = new DefineFont2Tag(_fontName, FontFlags.None, _bold, _italic);
 
             // the player wraps and breaks lines only in multiline fields
             bool multiLine = _multiLine || _wordWrap || (_text != null && _text.IndexOfAny(new char[] { '\r', '\n' }) >= 0);
