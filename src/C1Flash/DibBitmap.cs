@@ -17,14 +17,14 @@ namespace C1.C1Flash
 
 		#region ** fields
 		private BitmapInfoHeader _bitmapInfo;
-		private int _startImage;
-		private int _lengthImage;
-		private int _startMask;
-		private int _lengthMask;
+		private int _startHeader;
+		private int _lengthHeader;
+		private int _startBits;
+		private int _lengthBits;
 		private byte[] _buffer;
 		private bool _isMask = false;
 		private bool _invertMask = false;
-		private DibBitmap _parent;
+		private DibBitmap _mask;
 		#endregion ** fields
 
 		#region ** inits
@@ -34,17 +34,17 @@ namespace C1.C1Flash
 		/// </summary>
 		/// <param name="reader">The reader.</param>
 		/// <param name="buffer">The buffer.</param>
-		/// <param name="startImage">The start of the bitmap header.</param>
-		/// <param name="lengthImage">The length of the bitmap header.</param>
-		/// <param name="startMask">The start of the pixel data.</param>
-		/// <param name="lengthMask">The length of the pixel data.</param>
-		internal DibBitmap(BinaryReader reader, byte[] buffer, int startImage, int lengthImage, int startMask, int lengthMask)
+		/// <param name="startHeader">The start of the bitmap header.</param>
+		/// <param name="lengthHeader">The length of the bitmap header.</param>
+		/// <param name="startBits">The start of the pixel data.</param>
+		/// <param name="lengthBits">The length of the pixel data.</param>
+		internal DibBitmap(BinaryReader reader, byte[] buffer, int startHeader, int lengthHeader, int startBits, int lengthBits)
 		{
-			_startImage = startImage - 8;
-			_lengthImage = lengthImage;
-			_startMask = startMask - 8;
-			_lengthMask = lengthMask;
-			reader.BaseStream.Position = _startImage;
+			_startHeader = startHeader - 8;
+			_lengthHeader = lengthHeader;
+			_startBits = startBits - 8;
+			_lengthBits = lengthBits;
+			reader.BaseStream.Position = _startHeader;
 			_bitmapInfo = new BitmapInfoHeader(reader);
 			_buffer = buffer;
 		} 
@@ -63,11 +63,11 @@ namespace C1.C1Flash
 				{ 
 					return false;
 				}
-				if ((_bitmapInfo.Compression != 0 && !IsPacked) || _bitmapInfo.Planes != 1)
+				if ((_bitmapInfo.Compression != 0 && !IsJpeg) || _bitmapInfo.Planes != 1)
 				{
 					return false;
 				}
-				if(IsEncoded)
+				if(IsPng)
 				{ 
 					return false;
 				}
@@ -84,7 +84,7 @@ namespace C1.C1Flash
 					default:
 						return false;
 				} 
-				if (IsPacked)
+				if (IsJpeg)
 				{
 					return true;
 				}
@@ -94,7 +94,7 @@ namespace C1.C1Flash
 
 		private bool HasPixelDataInBuffer()
 		{
-			if (_bitmapInfo.Width <= 0 || _bitmapInfo.Height == 0 || _startMask < 0)
+			if (_bitmapInfo.Width <= 0 || _bitmapInfo.Height == 0 || _startBits < 0)
 			{
 				return false;
 			}
@@ -104,18 +104,18 @@ namespace C1.C1Flash
 			{
 				return false;
 			}
-			return required <= (long)_buffer.Length - _startMask;
+			return required <= (long)_buffer.Length - _startBits;
 		}
 
 		internal bool IsMonochrome
 		{
 			get
 			{
-				return !IsPacked && !IsEncoded && _bitmapInfo.BitCount == 1;
+				return !IsJpeg && !IsPng && _bitmapInfo.BitCount == 1;
 			}
 		}
 
-		internal bool IsPacked
+		internal bool IsJpeg
 		{
 			get
 			{
@@ -123,7 +123,7 @@ namespace C1.C1Flash
 			}
 		}
 
-		internal bool IsEncoded
+		internal bool IsPng
 		{
 			get
 			{
@@ -165,15 +165,15 @@ namespace C1.C1Flash
 			{
 				throw new ArgumentException("Mask images must be monochrome.");
 			}
-			_parent = mask;
+			_mask = mask;
 			mask._invertMask = invert;
 			mask._isMask = true;
 		}
 
 		public int ComputePixelHash()
 		{
-			var hash = _lengthMask;
-			for (var i = _startMask; i < _startMask + _lengthMask; i++)
+			var hash = _lengthBits;
+			for (var i = _startBits; i < _startBits + _lengthBits; i++)
 			{
 				hash = hash * 31 + _buffer[i];
 			}
@@ -191,13 +191,13 @@ namespace C1.C1Flash
 			{
 				return false;
 			}
-			if (_lengthImage != s._lengthImage || _startImage != s._startImage ||
-				_lengthMask != s._lengthMask || _startMask != s._startMask)
+			if (_lengthHeader != s._lengthHeader || _startHeader != s._startHeader ||
+				_lengthBits != s._lengthBits || _startBits != s._startBits)
 			{
 				return false;
 			}
-			var sa = _startImage;
-			var ea = _startImage + _lengthImage;
+			var sa = _startHeader;
+			var ea = _startHeader + _lengthHeader;
 			for (var i = sa; i < ea; i++)
 			{
 				if (_buffer[i] != s._buffer[i])
@@ -205,8 +205,8 @@ namespace C1.C1Flash
 					return false;
 				}
 			}
-			sa = _startMask;
-			ea = _startMask + _lengthMask;
+			sa = _startBits;
+			ea = _startBits + _lengthBits;
 			for (var i = sa; i < ea; i++)
 			{
 				if (_buffer[i] != s._buffer[i])
@@ -219,11 +219,11 @@ namespace C1.C1Flash
 
 		internal void GetPaletteAndData(ref byte[] colorData, ref byte[] imageData)
 		{
-			if (_bitmapInfo.Compression == 4)
+			if (IsJpeg)
 			{
 				colorData = null;
-				imageData = new byte[_lengthMask];
-				Array.Copy(_buffer, _startMask, imageData, 0, _lengthMask);
+				imageData = new byte[_lengthBits];
+				Array.Copy(_buffer, _startBits, imageData, 0, _lengthBits);
 				return;
 			}
 			colorData = null;
@@ -275,8 +275,7 @@ namespace C1.C1Flash
 			h = l.Height;
 			c = GetStride;
 			var maskZeroToOne = false;
-			var tempsize = GetImageSize;
-			var scanLineLength = tempsize.Width / 8;
+			var scanLineLength = l.Width / 8;
 			if (GetImageSize.Width % 8 != 0)
 			{
 				scanLineLength++;
@@ -292,7 +291,7 @@ namespace C1.C1Flash
 				for (var k = 0; k < scanLineLength; k++)
 				{
 					int dataindex = il * c + k;
-					byte b = _buffer[_startMask + dataindex];
+					byte b = _buffer[_startBits + dataindex];
 					if (maskZeroToOne)
 					{
 						b = (byte)~b;
@@ -318,7 +317,7 @@ namespace C1.C1Flash
 				{
 					var il = bottomUp ? i : h - i - 1;
 					var dataIndex = il * c + j / 2;
-					var colorKey = (_buffer[_startMask + dataIndex] >> 4) & 0x0F;
+					var colorKey = (_buffer[_startBits + dataIndex] >> 4) & 0x0F;
 					var argb = _bitmapInfo.Palette[colorKey];
 					s.WriteByte((byte)((argb >> 16) & 0xFF));
 					s.WriteByte((byte)((argb >> 8) & 0xFF));
@@ -328,7 +327,7 @@ namespace C1.C1Flash
 					{
 						break;
 					}
-					colorKey = _buffer[_startMask + dataIndex] & 0x0F;
+					colorKey = _buffer[_startBits + dataIndex] & 0x0F;
 					argb = _bitmapInfo.Palette[colorKey];
 					s.WriteByte((byte)((argb >> 16) & 0xFF));
 					s.WriteByte((byte)((argb >> 8) & 0xFF));
@@ -350,7 +349,7 @@ namespace C1.C1Flash
 				{
 					var il = bottomUp ? i : h - i - 1;
 					var dataIndex = il * c + j;
-					var colorKey = _buffer[_startMask + dataIndex];
+					var colorKey = _buffer[_startBits + dataIndex];
 					var argb = _bitmapInfo.Palette[colorKey];
 					s.WriteByte((byte)((argb >> 16) & 0xFF));
 					s.WriteByte((byte)((argb >> 8) & 0xFF));
@@ -372,7 +371,7 @@ namespace C1.C1Flash
 				{
 					var il = bottomUp ? i : h - i - 1;
 					var dataIndex = il * c + 2 * j;
-					var w = (short)(_buffer[_startMask + dataIndex] | (_buffer[_startMask + dataIndex + 1] << 8));
+					var w = (short)(_buffer[_startBits + dataIndex] | (_buffer[_startBits + dataIndex + 1] << 8));
 					s.WriteByte((byte)(((w >> 10) & 0x1F) << 3));
 					s.WriteByte((byte)(((w >> 5) & 0x1F) << 3));
 					s.WriteByte((byte)((w & 0x1F) << 3));
@@ -394,9 +393,9 @@ namespace C1.C1Flash
 				{
 					var il = bottomUp ? i : h - i - 1;
 					var dataIndex = il * c + j * n;
-					s.WriteByte(_buffer[_startMask + dataIndex + 2]);
-					s.WriteByte(_buffer[_startMask + dataIndex + 1]);
-					s.WriteByte(_buffer[_startMask + dataIndex + 0]);
+					s.WriteByte(_buffer[_startBits + dataIndex + 2]);
+					s.WriteByte(_buffer[_startBits + dataIndex + 1]);
+					s.WriteByte(_buffer[_startBits + dataIndex + 0]);
 					s.WriteByte((byte)0);
 				}
 			}

@@ -21,7 +21,7 @@ namespace C1.C1Flash
 		static Bitmap			Draw		= new Bitmap(1, 1);
         internal int frameIndex;
         internal C1FlashMovie movie	= null;
-        internal c stageState	= null;
+        internal MetafileRecordCallback metafileRecordCallback	= null;
         internal ushort depthCounter = 0;
         internal C1FlashSlide slide = null;
 
@@ -1370,7 +1370,7 @@ namespace C1.C1Flash
             A_0.GetPaletteAndData(ref data, ref alpha);
 
             FImage fimg = null;
-            if (A_0.IsPacked)
+            if (A_0.IsJpeg)
             {
                 fimg = new FImage(rect, A_0.GetImageSize.Width, A_0.GetImageSize.Height, alpha);
             }

@@ -74,7 +74,7 @@ namespace C1.C1Flash
 
 		private DibBitmap _maskBitmap;
 
-		protected e deviceContext = new e(false);
+		protected DeviceContext deviceContext = new DeviceContext(false);
 
 		public MetafileRenderer(FPage doc)
 		{
@@ -170,13 +170,13 @@ namespace C1.C1Flash
 				RenderMetafile(mf, fitRect, rect, deviceContext);
 				return;
 			}
-			using (e dc = new e(false))
+			using (DeviceContext dc = new DeviceContext(false))
 			{
 				RenderMetafile(mf, fitRect, rect, dc);
 			}
 		}
 
-		internal void RenderMetafile(Metafile mf, bool fitRect, RectangleF rect, e dc)
+		internal void RenderMetafile(Metafile mf, bool fitRect, RectangleF rect, DeviceContext dc)
 		{
 			_metafile = ConvertToEmf(mf);
 
@@ -201,8 +201,8 @@ namespace C1.C1Flash
 			if (!rect.IsEmpty)
 			{
 				SizeF sz = GetImageSizeInPoints(_metafile);
-				float scaleX = (float)(rect.Width / sz.Width);
-				float scaleY = (float)(rect.Height / sz.Height);
+				float scaleX = rect.Width / sz.Width;
+				float scaleY = rect.Height / sz.Height;
 				float shiftX = rect.X;
 				float shiftY = rect.Y;
 				if (scaleX != 1f || scaleY != 1f || shiftX != 0 || shiftY != 0)
@@ -222,7 +222,7 @@ namespace C1.C1Flash
 			_fillMode = FillMode.Alternate;
 			_fitRect = fitRect;
 
-			_hdc = dc.qz();
+			_hdc = dc.GetHdc();
 
 			SetGraphicsMode(_hdc, GM_ADVANCED);
 
@@ -255,17 +255,17 @@ namespace C1.C1Flash
 			if (deviceContext != null)
 				return ConvertToEmf(mf, deviceContext);
 
-			using (e dc = new e(false))
+			using (DeviceContext dc = new DeviceContext(false))
 				return ConvertToEmf(mf, dc);
 		}
 
-		private Metafile ConvertToEmf(Metafile mf, e gfxHandle)
+		private Metafile ConvertToEmf(Metafile mf, DeviceContext gfxHandle)
 		{
 			if (mf.GetMetafileHeader().Type != MetafileType.Emf)
 			{
 				SizeF size = GetImageSizeInPoints(mf);
 				RectangleF rect = new RectangleF(PointF.Empty, size);
-				Metafile emf = new Metafile(gfxHandle.qz(), rect, MetafileFrameUnit.Point, EmfType.EmfOnly);
+				Metafile emf = new Metafile(gfxHandle.GetHdc(), rect, MetafileFrameUnit.Point, EmfType.EmfOnly);
 
 				using (Graphics gGrEmf = Graphics.FromImage(emf))
 				{
@@ -278,20 +278,20 @@ namespace C1.C1Flash
 		}
 
 		private bool EnumCallback(EmfPlusRecordType recordType,
-			int flags, int dataSize, IntPtr pStr, PlayRecordCallback callbackData)
+			int flags, int dataSize, IntPtr dataPtr, PlayRecordCallback callbackData)
 		{
 			BinaryReader reader = null;
 			byte[] data = null;
-			if (pStr != IntPtr.Zero && dataSize > 0)
+			if (dataPtr != IntPtr.Zero && dataSize > 0)
 			{
 				data = new byte[dataSize];
-				System.Runtime.InteropServices.Marshal.Copy(pStr, data, 0, dataSize);
+				System.Runtime.InteropServices.Marshal.Copy(dataPtr, data, 0, dataSize);
 				reader = new BinaryReader(new MemoryStream(data));
 			}
 
-			if (_doc.stageState != null)
+			if (_doc.metafileRecordCallback != null)
 			{
-				bool cont = _doc.stageState(_doc, this,
+				bool cont = _doc.metafileRecordCallback(_doc, this,
 					recordType, flags, reader);
 				if (reader != null) reader.BaseStream.Position = 0;
 
@@ -604,8 +604,7 @@ namespace C1.C1Flash
 					break;
 
 				case EmfPlusRecordType.EmfSetPolyFillMode:
-					FillMode fillMode = reader.ReadInt32() == ALTERNATE ? FillMode.Alternate : FillMode.Winding;
-					this._fillMode = fillMode;
+					this._fillMode = reader.ReadInt32() == ALTERNATE ? FillMode.Alternate : FillMode.Winding;
 					if (_path != null)
 						_path.FillMode = _fillMode;
 					break;
@@ -788,7 +787,7 @@ namespace C1.C1Flash
 
 				float lineHeight;
 				if (customText)
-					lineHeight = (float)Math.Max((float)textHeight, bounds.Height);
+					lineHeight = Math.Max((float)textHeight, bounds.Height);
 				else // auto by text
 					lineHeight = 3 - this.ToPageLength(3);
 
@@ -1102,46 +1101,45 @@ namespace C1.C1Flash
 
 		private void SetBgMode(BinaryReader reader)
 		{
-			int	bkMode = reader.ReadInt32();
-			SetBkMode(_hdc, bkMode);
+			SetBkMode(_hdc, reader.ReadInt32());
 		}
 
-		internal PointF ToPagePoint(PointF bounds)
+		internal PointF ToPagePoint(PointF point)
 		{
-			Point ptPoint = Point.Truncate(bounds);
+			Point ptPoint = Point.Truncate(point);
 			LPtoDP(_hdc, ref ptPoint, 1);
-			bounds = ptPoint;
-			bounds.X = bounds.X * 72f / _deviceDpi.X;
-			bounds.Y = bounds.Y * 72f / _deviceDpi.Y;
+			point = ptPoint;
+			point.X = point.X * 72f / _deviceDpi.X;
+			point.Y = point.Y * 72f / _deviceDpi.Y;
 			if (_worldTransform != null)
 			{
-				bounds.X = bounds.X * _worldTransform[0] + _worldTransform[2];
-				bounds.Y = bounds.Y * _worldTransform[1] + _worldTransform[3];
+				point.X = point.X * _worldTransform[0] + _worldTransform[2];
+				point.Y = point.Y * _worldTransform[1] + _worldTransform[3];
 			}
-			return bounds;
+			return point;
 		}
 
-		internal float ToPageHeight(float bounds)
+		internal float ToPageHeight(float length)
 		{
-			PointF ptF = new PointF(bounds, bounds);
+			PointF ptF = new PointF(length, length);
 			Point ptPoint = Point.Truncate(ptF);
 			LPtoDP(_hdc, ref ptPoint, 1);
 			return ptPoint.Y;
 		}
 
-		internal SizeF ToPageSize(SizeF bounds)
+		internal SizeF ToPageSize(SizeF size)
 		{
 			PointF ptOrig = ToPagePoint(PointF.Empty);
-			PointF pt = ToPagePoint(new PointF(bounds.Width, bounds.Height));
+			PointF pt = ToPagePoint(new PointF(size.Width, size.Height));
 
 			return new SizeF(Math.Abs(pt.X - ptOrig.X), Math.Abs(pt.Y - ptOrig.Y));
 		}
 
-		internal float ToPageLength(float bounds)
+		internal float ToPageLength(float length)
 		{
 			PointF orig = ToPagePoint(PointF.Empty);
-			PointF pt = new PointF(bounds, bounds);
-			return (float)Math.Abs(ToPagePoint(pt).Y - orig.Y);
+			PointF pt = new PointF(length, length);
+			return Math.Abs(ToPagePoint(pt).Y - orig.Y);
 		}
 
 		internal RectangleF ToPageRectangle(RectangleF rectangle)
@@ -1312,7 +1310,7 @@ namespace C1.C1Flash
 			long available = (reader.BaseStream.Length - reader.BaseStream.Position) / itemSize;
 			if (available < 0)
 				available = 0;
-			return (int)Math.Min((long)count, available);
+			return (int)Math.Min(count, available);
 		}
 
 		private void DrawPolygon(BinaryReader reader, bool is16, bool closed, bool fromCurrent)
@@ -1488,7 +1486,7 @@ namespace C1.C1Flash
 			reader.ReadInt32();		// Brush hatch
 			reader.ReadInt32();		// Number of entries in style array
 
-			return NewPen(color, ToPageLength((float)width), penStyle);
+			return NewPen(color, ToPageLength(width), penStyle);
 		}
 
 		private Pen NewPen(int color, float width, int penStyle)
@@ -1540,43 +1538,43 @@ namespace C1.C1Flash
 
 			internal EmfFont(MetafileRenderer doc, BinaryReader reader)
 			{
-				k font = new k();
+				LogFont font = new LogFont();
 
-				font.b = reader.ReadInt32(); // height
-				font.c = reader.ReadInt32(); // width
-				font.d = reader.ReadInt32(); // escapement
-				font.e = reader.ReadInt32(); // orientation
-				font.f = reader.ReadInt32(); // weight
-				font.g = reader.ReadByte(); // italic
-				font.h = reader.ReadByte(); // underline
-				font.i = reader.ReadByte(); // strike out
-				font.j = reader.ReadByte(); // char set
-				font.py = reader.ReadByte(); // out precision
-				font.l = reader.ReadByte(); // clip precision
-				font.m = reader.ReadByte(); // quality
-				font.n = reader.ReadByte(); // pitch and family
+				font.Height = reader.ReadInt32(); // height
+				font.Width = reader.ReadInt32(); // width
+				font.Escapement = reader.ReadInt32(); // escapement
+				font.Orientation = reader.ReadInt32(); // orientation
+				font.Weight = reader.ReadInt32(); // weight
+				font.Italic = reader.ReadByte(); // italic
+				font.Underline = reader.ReadByte(); // underline
+				font.StrikeOut = reader.ReadByte(); // strike out
+				font.CharacterSet = reader.ReadByte(); // char set
+				font.OutPrecision = reader.ReadByte(); // out precision
+				font.ClipPrecision = reader.ReadByte(); // clip precision
+				font.Quality = reader.ReadByte(); // quality
+				font.PitchAndFamily = reader.ReadByte(); // pitch and family
 
 				byte[] faceName = reader.ReadBytes(64);
-				font.o = System.Text.Encoding.Unicode.GetString(faceName, 0, faceName.Length);
+				font.FaceName = System.Text.Encoding.Unicode.GetString(faceName, 0, faceName.Length);
 
-				int index = font.o.IndexOf('\0');
+				int index = font.FaceName.IndexOf('\0');
 				if (index > -1)
-					font.o = font.o.Substring(0, index);
+					font.FaceName = font.FaceName.Substring(0, index);
 
 				try
 				{
 					using (Font lf = Font.FromLogFont(font, doc._hdc))
 					{
-						bool systemFont = font.o == "System";
+						bool systemFont = font.FaceName == "System";
 						if (systemFont && _lastSystemFont != null)
-							font.o = _lastSystemFont;
+							font.FaceName = _lastSystemFont;
 
 						float size = doc.ToPageLength(lf.Size);
 
 						if (size <= 0)
 							size = 1f;
 
-						uf_font = new Font(font.o.TrimEnd(new char[] { '\0', ' ' }), size,
+						uf_font = new Font(font.FaceName.TrimEnd(new char[] { '\0', ' ' }), size,
 							lf.Style, lf.Unit, lf.GdiCharSet, lf.GdiVerticalFont);
 
 						if (systemFont && uf_font != null)
@@ -1587,30 +1585,30 @@ namespace C1.C1Flash
 
 				if (uf_font == null)
 				{
-					float fontSize = doc.ToPageLength((float)Math.Abs(font.b));
+					float fontSize = doc.ToPageLength(Math.Abs(font.Height));
 					if (fontSize <= 0.5f)
 						fontSize = 0.5f;
 
 					FontStyle fontStyle = System.Drawing.FontStyle.Regular;
-					if (font.f >= FW_BOLD) fontStyle |= FontStyle.Bold;
-					if (font.g != 0) fontStyle |= FontStyle.Italic;
-					if (font.h != 0) fontStyle |= FontStyle.Underline;
-					if (font.i != 0) fontStyle |= FontStyle.Strikeout;
+					if (font.Weight >= FW_BOLD) fontStyle |= FontStyle.Bold;
+					if (font.Italic != 0) fontStyle |= FontStyle.Italic;
+					if (font.Underline != 0) fontStyle |= FontStyle.Underline;
+					if (font.StrikeOut != 0) fontStyle |= FontStyle.Strikeout;
 
-					uf_font = new Font(font.o, fontSize, fontStyle);
+					uf_font = new Font(font.FaceName, fontSize, fontStyle);
 				}
 
 
 				//Font drawn with an angle
-				if (font.d != 0)
+				if (font.Escapement != 0)
 				{
 					PointF a = doc.ToPagePoint(PointF.Empty);
 					PointF c = doc.ToPagePoint(new PointF(0, 100));
 
 					// Pixels vs Points: down: (0; positive), up: (0; negative)
-					if (c.Y < a.Y) font.d = -font.d;
+					if (c.Y < a.Y) font.Escapement = -font.Escapement;
 				}
-				uf_angle = font.d / 10f;
+				uf_angle = font.Escapement / 10f;
 			}
 
 			#region IDisposable Members

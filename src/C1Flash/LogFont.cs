@@ -7,36 +7,36 @@ namespace C1.C1Flash
     /// Logical font (the Win32 LOGFONT layout) handed to <see cref="System.Drawing.Font.FromLogFont(object, IntPtr)"/>.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
-    internal class k
+    internal class LogFont
     {
         /// <summary>Height.</summary>
-        internal int b;
+        internal int Height;
         /// <summary>Average character width.</summary>
-        internal int c;
+        internal int Width;
         /// <summary>Escapement, in tenths of degrees.</summary>
-        internal int d;
+        internal int Escapement;
         /// <summary>Orientation, in tenths of degrees.</summary>
-        internal int e;
+        internal int Orientation;
         /// <summary>Weight.</summary>
-        internal int f;
+        internal int Weight;
         /// <summary>Italic if not 0.</summary>
-        internal byte g;
+        internal byte Italic;
         /// <summary>Underline if not 0.</summary>
-        internal byte h;
+        internal byte Underline;
         /// <summary>Strike-out if not 0.</summary>
-        internal byte i;
+        internal byte StrikeOut;
         /// <summary>Character set.</summary>
-        internal byte j;
+        internal byte CharacterSet;
         /// <summary>Output precision.</summary>
-        internal byte py;
+        internal byte OutPrecision;
         /// <summary>Clipping precision.</summary>
-        internal byte l;
+        internal byte ClipPrecision;
         /// <summary>Output quality.</summary>
-        internal byte m;
+        internal byte Quality;
         /// <summary>Pitch and family.</summary>
-        internal byte n;
+        internal byte PitchAndFamily;
         /// <summary>Face name.</summary>
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
-        internal string o;
+        internal string FaceName;
     }
 }

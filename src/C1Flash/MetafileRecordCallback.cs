@@ -13,5 +13,5 @@ namespace C1.C1Flash
     /// <param name="flags">Flags of the record.</param>
     /// <param name="data">Data of the record, or null if it has none.</param>
     /// <returns>True to let the renderer play the record, false to skip it.</returns>
-    internal delegate bool c(FPage page, MetafileRenderer renderer, EmfPlusRecordType recordType, int flags, BinaryReader data);
+    internal delegate bool MetafileRecordCallback(FPage page, MetafileRenderer renderer, EmfPlusRecordType recordType, int flags, BinaryReader data);
 }

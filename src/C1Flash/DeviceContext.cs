@@ -7,7 +7,7 @@ namespace C1.C1Flash
     /// Holds a device context of the screen, made when first asked for and released on <see cref="Dispose"/>:
     /// the screen's own context, or a memory context compatible with it.
     /// </summary>
-    internal class e : IDisposable
+    internal class DeviceContext : IDisposable
     {
         private bool _screen;
         private IntPtr _hdc = IntPtr.Zero;
@@ -28,7 +28,7 @@ namespace C1.C1Flash
         /// Initializes a new holder.
         /// </summary>
         /// <param name="screen">True for the screen's own context, false for a memory context compatible with it.</param>
-        internal e(bool screen)
+        internal DeviceContext(bool screen)
         {
             _screen = screen;
         }
@@ -36,7 +36,7 @@ namespace C1.C1Flash
         /// <summary>
         /// Gets the handle of the device context, making the context first if needed.
         /// </summary>
-        internal IntPtr qz()
+        internal IntPtr GetHdc()
         {
             if (_hdc == IntPtr.Zero)
             {
