@@ -195,9 +195,17 @@ namespace C1Flash.Tests.Zip
             Assert.Equal(_text, File.ReadAllBytes(At("p.txt")));
             Assert.True(again.Entries[0].CheckCRC32());
             again.Password = "wrong";
-            Assert.False(again.Entries[0].CheckPassword());
-            Assert.Throws<ZipFileException>(() => again.Entries[0].Extract(At("bad.txt")));
-            Assert.False(File.Exists(At("bad.txt")));
+            // the header check compares one byte, so 1 wrong password in 256 passes it: inflating then fails or gives other bytes
+            if (again.Entries[0].CheckPassword())
+            {
+                var failed = Record.Exception(() => again.Entries[0].Extract(At("bad.txt"))) != null;
+                Assert.True(failed || !File.ReadAllBytes(At("bad.txt")).SequenceEqual(_text));
+            }
+            else
+            {
+                Assert.Throws<ZipFileException>(() => again.Entries[0].Extract(At("bad.txt")));
+                Assert.False(File.Exists(At("bad.txt")));
+            }
         }
 
         [Fact]
