@@ -217,10 +217,10 @@ namespace C1.C1Zip
         // read the local header of the entry and take the checksum and sizes
         // from it when they are valid there.
         // return true if success.
-        internal bool ReadCentralHeader(Stream stream)
+        internal bool ReadLocalHeader(Stream stream)
         {
             // go to the local header
-            stream.Position = archive._ctrlDirOffset + LocalHeaderOffset;
+            stream.Position = archive._archiveOffset + LocalHeaderOffset;
             BinaryReader r = new BinaryReader(stream);
 
             // read sig and check
@@ -256,7 +256,7 @@ namespace C1.C1Zip
         
 		// read central directory entry, starting with its signature.
 		// return true if success.
-		internal bool ReadLocalHeader(Stream stream)
+		internal bool ReadCentralHeader(Stream stream)
 		{
             var enc = ZipEncoding.GetEncoding();
             var bin = new BinaryReader(stream);

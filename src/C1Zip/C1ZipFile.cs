@@ -34,7 +34,7 @@ namespace C1.C1Zip
 		/// Number of bytes before the archive proper (e.g. a self-extractor stub); stored offsets
 		/// are relative to it.
 		/// </summary>
-		internal long _ctrlDirOffset;
+		internal long _archiveOffset;
 		internal uint _directoryOffset;
 		internal uint _directorySize;
 
@@ -65,7 +65,7 @@ namespace C1.C1Zip
 			{
 				_entries = new ArrayList();
 				_comment = new byte[0];
-				_ctrlDirOffset = 0;
+				_archiveOffset = 0;
 				_directoryOffset = 0;
 				_WriteDirectory(fs);
 			}
@@ -101,17 +101,17 @@ namespace C1.C1Zip
 				int commentLength = Math.Min(BitConverter.ToUInt16(tail, pos + 20), tailLength - pos - EndHeaderSize);
 				_comment = new byte[commentLength];
 				Array.Copy(tail, pos + EndHeaderSize, _comment, 0, commentLength);
-				_ctrlDirOffset = fs.Length - tailLength + pos - size - offset;
+				_archiveOffset = fs.Length - tailLength + pos - size - offset;
 				_directoryOffset = offset;
 				_directorySize = size;
 
 				// central directory records, then the local header of each
 				var entries = new ArrayList();
-				fs.Position = _ctrlDirOffset + offset;
+				fs.Position = _archiveOffset + offset;
 				for (int i = 0; i < count; i++)
 				{
 					var entry = new C1ZipEntry(this);
-					if (!entry.ReadLocalHeader(fs))
+					if (!entry.ReadCentralHeader(fs))
 					{
 						throw new ZipFileException(Strings.Get("Zip file is corrupted (bad central directory record)."), fileName);
 					}
@@ -119,7 +119,7 @@ namespace C1.C1Zip
 				}
 				foreach (C1ZipEntry entry in entries)
 				{
-					if (!entry.ReadCentralHeader(fs))
+					if (!entry.ReadLocalHeader(fs))
 					{
 						throw new ZipFileException(Strings.Get("Zip file is corrupted (bad local header)."), entry.FileName);
 					}
@@ -176,7 +176,7 @@ namespace C1.C1Zip
 			Stream zip = OpenFile(_fileName);
 			try
 			{
-				zip.Position = _ctrlDirOffset + _directoryOffset;
+				zip.Position = _archiveOffset + _directoryOffset;
 				_WriteDirectory(zip);
 			}
 			finally
@@ -302,9 +302,9 @@ namespace C1.C1Zip
 				byte[] buf = new byte[32768];
 				for (long pos = end; pos < _directoryOffset; )
 				{
-					zip.Position = _ctrlDirOffset + pos;
+					zip.Position = _archiveOffset + pos;
 					int read = zip.Read(buf, 0, (int)Math.Min(buf.Length, _directoryOffset - pos));
-					zip.Position = _ctrlDirOffset + pos - (end - start);
+					zip.Position = _archiveOffset + pos - (end - start);
 					zip.Write(buf, 0, read);
 					pos += read;
 				}
@@ -317,7 +317,7 @@ namespace C1.C1Zip
 					}
 				}
 				_directoryOffset -= end - start;
-				zip.Position = _ctrlDirOffset + _directoryOffset;
+				zip.Position = _archiveOffset + _directoryOffset;
 				_WriteDirectory(zip);
 			}
 			finally
@@ -443,7 +443,7 @@ namespace C1.C1Zip
 			}
 			catch
 			{
-				writer.Finish();
+				writer.Cancel();
 				throw;
 			}
 			finally
@@ -456,7 +456,7 @@ namespace C1.C1Zip
 		// extra field lengths may differ from the central directory's)
 		long GetDataOffset(C1ZipEntry entry, Stream fs)
 		{
-			fs.Position = _ctrlDirOffset + entry.LocalHeaderOffset + 26;
+			fs.Position = _archiveOffset + entry.LocalHeaderOffset + 26;
 			var bin = new BinaryReader(fs);
 			int nameLength = bin.ReadUInt16();
 			int extraLength = bin.ReadUInt16();

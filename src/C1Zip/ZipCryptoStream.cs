@@ -103,7 +103,7 @@ namespace C1.C1Zip
         {
             for (int i = 0; i < len; i++)
             {
-                buf[index + i] = (byte)(EncryptByte(buf[index + i]));
+                buf[index + i] = EncryptByte(buf[index + i]);
             }
         }
 
@@ -201,7 +201,7 @@ namespace C1.C1Zip
         /// <returns>The next byte in the encryption stream.</returns>
         private byte DecryptByte()
         {
-            uint temp = (uint)(_keys[2] & 0xffff | 2);
+            uint temp = _keys[2] & 0xffff | 2;
             return (byte)((temp * (temp ^ 1)) >> 8 & 0xff);
         }
 
@@ -214,7 +214,7 @@ namespace C1.C1Zip
         {
             c ^= DecryptByte();
             UpdateKeys((char)c);
-            return (byte)c;
+            return c;
         }
 }
 }

@@ -2,7 +2,7 @@
  * Builds a new archive entry from data written through the stream and adds it to a C1ZipFile when
  * the stream is closed. The constructor picks a memory buffer or a file on disk to receive the
  * compressed bytes. Close then writes them after a local header at the offset where the archive's
- * directory sat, and rewrites the header and directory. Finish must be called before Close to keep
+ * directory sat, and rewrites the header and directory. Cancel must be called before Close to keep
  * the entry out of the archive.
  */
 using System;
@@ -22,13 +22,13 @@ namespace C1.C1Zip
 		/// this path when the buffer is a FileStream.
 		/// </summary>
 		string _tempFile;
-		string _comment;
+		string _entryName;
 		/// <summary>
-		/// Set only by Finish; when true, Close discards the buffered data.
+		/// Set only by Cancel; when true, Close discards the buffered data.
 		/// </summary>
 		bool	_Cancelled;
 
-		internal ZipEntryStreamWriter(C1ZipFile zip, string fileName, string comment, bool isMemoryStream)
+		internal ZipEntryStreamWriter(C1ZipFile zip, string fileName, string entryName, bool isMemoryStream)
 		{
 			Stream baseStream;
 			if (isMemoryStream)
@@ -45,7 +45,7 @@ namespace C1.C1Zip
 			}
 			_zip			= zip;
 			_fileName		= fileName;
-			_comment		= comment;
+			_entryName		= entryName;
 			_Cancelled	= false;
 			base.Initialize(baseStream, zip.CompressionLevel, false, true);
 			// Cleared so that this class keeps control of the buffer: Close reads it back and then
@@ -54,7 +54,7 @@ namespace C1.C1Zip
 		}
 
 		// cancel: the entry is not added when the stream is closed.
-		public void Finish()
+		public void Cancel()
 		{
 			// After this call, Close skips AddEntry, so nothing is written to the archive.
 			_Cancelled = true;	
@@ -96,7 +96,7 @@ namespace C1.C1Zip
 		{
 			// setup the new entry
 			C1ZipEntry entry = new C1ZipEntry(_zip);
-			entry.SetFile(_fileName, _comment);
+			entry.SetFile(_fileName, _entryName);
 
 			// if an item by the same filename exists, delete it (consistent with WinZip)
 			int pos = _zip.Entries.IndexOf(entry.FileName);
@@ -106,7 +106,7 @@ namespace C1.C1Zip
 
 			// check we don't have too many files in the archive
 			if (_zip.Entries.Count >= 65535)
-				throw new ZipFileException(ZipStrings.GetString("Zip files cannot contain more than 65,535 entries."), _zip.FileName);
+				throw new ZipFileException(Strings.Get("Zip files cannot contain more than 65,535 entries."), _zip.FileName);
 
 			// open zip file stream
 			Stream zip = null;
@@ -119,8 +119,8 @@ namespace C1.C1Zip
 				// The new local header goes where the directory began, and the stream is cut
 				// there, so the old directory is dropped and rewritten after the new data.
 				entry.LocalHeaderOffset = _zip._directoryOffset;
-				zip.SetLength(_zip._ctrlDirOffset + entry.LocalHeaderOffset);
-				zip.Position = _zip._ctrlDirOffset + entry.LocalHeaderOffset;
+				zip.SetLength(_zip._archiveOffset + entry.LocalHeaderOffset);
+				zip.Position = _zip._archiveOffset + entry.LocalHeaderOffset;
 
 				// this assumes the original zip directory is valid: if we just 
 				// overwrite it with the new entry, we position ourselves at the 
@@ -137,17 +137,16 @@ namespace C1.C1Zip
 				if( entry.IsEncrypted)
 				{
 					ZipCryptoStream enc = new ZipCryptoStream(entry, zip);
-					byte[] buffer = new byte[12];
+					byte[] buffer = new byte[ZipCryptoStream.EncryptionHeaderSize];
 					// The header's last byte is the high byte of the CRC, which readers check
 					// the password against.
-					long size = this.Checksum;
-					enc.WriteEncryptionHeader(size, buffer);
+					enc.WriteEncryptionHeader(this.Checksum, buffer);
 					zip.Write(buffer, 0, buffer.Length);
 
 					C1ZipFile.CopyStream(enc, input, (uint)input.Length);				
 					// The 12 header bytes count as compressed data, so 1000 compressed bytes give
 					// a CompressedSize of 1012.
-					entry.CompressedSize = this.SizeCompressed + 12;
+					entry.CompressedSize = this.SizeCompressed + ZipCryptoStream.EncryptionHeaderSize;
 				}
 				else
 				{
@@ -158,14 +157,14 @@ namespace C1.C1Zip
 				entry.CheckSum = this.Checksum;
 
 				// re-position before writing updated directory record
-				zip.Position = _zip._ctrlDirOffset + entry.LocalHeaderOffset;
+				zip.Position = _zip._archiveOffset + entry.LocalHeaderOffset;
 				// The first header was written before the sizes and checksum were known, so it is
 				// written again in place with the final values.
 				entry.WriteLocalHeader(zip);
 				zip.Position = zip.Length;
 
 				// update the data stream with new directory location
-				_zip._directoryOffset = (uint)(zip.Position - _zip._ctrlDirOffset);
+				_zip._directoryOffset = (uint)(zip.Position - _zip._archiveOffset);
 
 				// re-write directory record and end-zip record
 				_zip._WriteDirectory(zip);

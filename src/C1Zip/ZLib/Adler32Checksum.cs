@@ -40,7 +40,7 @@ namespace C1.C1Zip.ZLib
 			// Any range that leaves the buffer throws, so a bad offset or length never reaches the
 			// loop.
 			if (buffer == null || index < 0 || len < 0 || index + len > buffer.Length)
-				throw new ArgumentException(ZipStrings.GetString("Bad parameters in call to Adler.update."));
+				throw new ArgumentException(Strings.Get("Bad parameters in call to Adler.update."));
 
 			long s1 = _checksum & 0xFFFF;
 			long s2 = _checksum >> 16 & 0xFFFF;

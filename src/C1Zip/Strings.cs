@@ -15,15 +15,4 @@ namespace C1.C1Zip
 			return Localizer.GetPhrase(text);
 		}
 	}
-
-	/// <summary>
-	/// The same messages as <see cref="Strings"/>.
-	/// </summary>
-	internal static class ZipStrings
-	{
-		internal static string GetString(string text)
-		{
-			return Strings.Get(text);
-		}
-	}
 }
