@@ -139,10 +139,9 @@ namespace C1.Util.Licensing
 			this.FormatText(this, version);
 			this.FormatText(_lblProductVersion, version);
 
-			string versionText = version;
 			// The third version part gives the year only when it has five digits: "20093" yields
 			// "2009", and any other length shows "???".
-			string year = versionText.Split(new char[] { '.' })[2];
+			string year = version.Split(new char[] { '.' })[2];
 			year = year.Length == 5 ? year.Substring(0, 4) : "???";
 			this.FormatText(_lblCopyright, year);
 
@@ -254,7 +253,7 @@ namespace C1.Util.Licensing
 			// with "http:" are opened as they are.
 			if (!url.StartsWith("http:", StringComparison.OrdinalIgnoreCase))
 			{
-				url = "http://www.vendor.example/" + url;
+				url = WebSite + url;
 			}
 			Process.Start(url);
             return;

@@ -19,7 +19,7 @@ namespace C1.Util.Localization {
 		/// <param name="value">value</param>
 		/// <returns>Localized category string for the given value.</returns>
 		protected override string GetLocalizedString(string value) {
-			string str = Localizer.GetLabel(value);
+			string str = Localizer.GetCategory(value);
 			if (str == null) return value;
 			return str;
 		}

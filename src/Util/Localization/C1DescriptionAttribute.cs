@@ -37,9 +37,9 @@ namespace C1.Util.Localization {
 		public override string Description {
 			get {
 				if (m_Key != null) {
-					string key = Localizer.GetString(m_Key);
-					if (key != null)
-						DescriptionValue = key;
+					string description = Localizer.GetDescription(m_Key);
+					if (description != null)
+						DescriptionValue = description;
 					m_Key = null;
 				}
 				return base.Description;

@@ -13,8 +13,8 @@ namespace C1.Util.Localization
 	/// </summary>
 	internal class Localizer
 	{
-		private static Hashtable			resultInfoHashTable;
-		private static Hashtable			sizableStringsHashTable;
+		private static Hashtable			descriptionsHashTable;
+		private static Hashtable			categoriesHashTable;
 		private static Hashtable			localizedResourceHashTable;				// for localized strings
 		private static Hashtable			containerStructureHashTable;			// for containers structure (control name, etc)
 
@@ -22,38 +22,38 @@ namespace C1.Util.Localization
 		{
 			CultureInfo ci = CultureInfo.CurrentCulture;
 
-			Localizer.resultInfoHashTable = new Hashtable();
-			Localizer.sizableStringsHashTable = new Hashtable();
+			Localizer.descriptionsHashTable = new Hashtable();
+			Localizer.categoriesHashTable = new Hashtable();
 			Localizer.localizedResourceHashTable = new Hashtable();
 			Localizer.containerStructureHashTable = new Hashtable();
 
-			LocalizationTables.PopulateTablesForCulture(resultInfoHashTable, sizableStringsHashTable, localizedResourceHashTable, containerStructureHashTable, ci.Name);
+			LocalizationTables.PopulateTablesForCulture(descriptionsHashTable, categoriesHashTable, localizedResourceHashTable, containerStructureHashTable, ci.Name);
 		}
 
 		/// <summary>
-		/// Gets the localized string for a key.
+		/// Gets the localized description for a key.
 		/// </summary>
 		/// <param name="info">Key of the string.</param>
 		/// <returns>Localized string, or null if not found.</returns>
-		internal static string GetString(string info) 
+		internal static string GetDescription(string info) 
 		{
-			if (resultInfoHashTable == null) 
+			if (descriptionsHashTable == null) 
 				Initialize();
 
-			return resultInfoHashTable[info] as string;
+			return descriptionsHashTable[info] as string;
 		}
 
 		/// <summary>
-		/// Gets the localized label for a key.
+		/// Gets the localized category name for a key.
 		/// </summary>
 		/// <param name="info">Key of the label.</param>
 		/// <returns>Localized label, or null if not found.</returns>
-		internal static string GetLabel(string info) 
+		internal static string GetCategory(string info) 
 		{
-			if (sizableStringsHashTable == null) 
+			if (categoriesHashTable == null) 
 				Initialize();
 
-			return sizableStringsHashTable[info] as string;
+			return categoriesHashTable[info] as string;
 		}
 
 		/// <summary>
@@ -117,7 +117,7 @@ namespace C1.Util.Localization
 
 						if (null != additional) 
 							foreach (object o in additional) 
-								AddFromOther(o, hash);
+								LocalizeAdditional(o, hash);
 					}
 
 					type = type.BaseType;
@@ -275,7 +275,7 @@ namespace C1.Util.Localization
 		/// </summary>
 		/// <param name="o">object which is recognized. Can be ContextMenu, ListView.ColumnHeaderCollection, IList etc</param>
 		/// <param name="hash">Fields of container</param>
-		private static void AddFromOther(object o, Hashtable hash)
+		private static void LocalizeAdditional(object o, Hashtable hash)
 		{
 			if (o is ContextMenu)
 				LocalizeMenuItems(((ContextMenu)o).MenuItems, hash);
@@ -284,7 +284,7 @@ namespace C1.Util.Localization
 			else if (o is FileDialog)
 				LocalizeFileDialog((FileDialog)o, hash);
 			else if (o is IList)
-				LocalizeComboAndColumnHeader((IList)o, hash);
+				LocalizeListItems((IList)o, hash);
 		}
 
 		/// <summary>
@@ -373,7 +373,7 @@ namespace C1.Util.Localization
 					if (item is ToolStripDropDownItem) 
 						LocalizeToolStripItems(((ToolStripDropDownItem)item).DropDownItems, hash);
 					else if (item is ToolStripComboBox) 
-						LocalizeComboAndColumnHeader(((ToolStripComboBox)item).Items, hash);
+						LocalizeListItems(((ToolStripComboBox)item).Items, hash);
 				}
 		}
 
@@ -391,7 +391,7 @@ namespace C1.Util.Localization
 			return null;
 		}
 		
-		private static void LocalizeComboAndColumnHeader(IList combo, Hashtable hash) 
+		private static void LocalizeListItems(IList combo, Hashtable hash) 
 		{
 			if (null != combo && !combo.IsReadOnly)
 				for (int i=0; i<combo.Count; i++) 
