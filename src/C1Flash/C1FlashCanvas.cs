@@ -86,7 +86,7 @@ namespace C1.C1Flash
             }
             this._width = width;
             this._height = height;
-            movie = new C1FlashMovie(width * 20, height * 20, true);
+            movie = new C1FlashMovie(width * Constants.TWIPS, height * Constants.TWIPS, true);
             frameIndex = 0;
         }
 
@@ -122,8 +122,8 @@ namespace C1.C1Flash
         [C1Description("Renders the flash content to a SWF file.")]
         public void RenderToFile(string fileName)
         {
-            movie.Width = this._width * 20;
-            movie.Height = this._height * 20;
+            movie.Width = this._width * Constants.TWIPS;
+            movie.Height = this._height * Constants.TWIPS;
             movie.RenderToFile(fileName);
         }
 
@@ -134,8 +134,8 @@ namespace C1.C1Flash
         [C1Description("Renders the flash content to a memory stream.")]
         public void RenderToStream(MemoryStream memStream)
         {
-            movie.Width = this._width * 20;
-            movie.Height = this._height * 20;
+            movie.Width = this._width * Constants.TWIPS;
+            movie.Height = this._height * Constants.TWIPS;
             movie.RenderToStream(memStream);
         }
 

@@ -22,7 +22,7 @@ namespace C1.C1Flash
         private int _width = 11000;
         private int _height = 8000;
         private Color _bgColor = Color.Empty;
-        internal Hashtable tagTable = new Hashtable();
+        internal Hashtable placedObjects = new Hashtable();
 
         #region ** public properties
 
@@ -265,7 +265,7 @@ namespace C1.C1Flash
                     PlaceObject2Tag ds = dobj as PlaceObject2Tag;
                     if (ds != null)
                     {
-                        ds.SetColorTransform(frame.ColorMatrix);
+                        ds.SetColorTransform(frame.ColorTransform);
                     }
                     writer.AddTag(dobj);
                 }

@@ -197,7 +197,7 @@ namespace C1.C1Flash
 			brush.Dispose();
 		}
 
-		internal Image RenderButtonImage(ButtonType isFirst, ButtonState state)
+		internal Image RenderButtonImage(ButtonType buttonType, ButtonState state)
 		{
 			Size size = Size.Empty;
 			string text = "";
@@ -206,7 +206,7 @@ namespace C1.C1Flash
 			ContentAlignment textAlign = ContentAlignment.MiddleCenter;
 
 			Entity e = null;
-			switch (isFirst)
+			switch (buttonType)
 			{
 				case ButtonType.First:
 					e = _firstButton;
@@ -229,7 +229,7 @@ namespace C1.C1Flash
 			textAlign = e.TextAlign;
 
 			if (text == null)
-				text = isFirst.ToString().ToUpper();
+				text = buttonType.ToString().ToUpper();
 
 			return RenderLabelImage(size, text, font, color, textAlign, state);
 		}
@@ -245,7 +245,7 @@ namespace C1.C1Flash
 			return img;
 		}
 
-		internal Image LoadButtonImage(int imageIndex, ButtonType isFirst, ButtonState state)
+		internal Image LoadButtonImage(int imageIndex, ButtonType buttonType, ButtonState state)
 		{
 			if (imageIndex <= 0)
 				return null;
@@ -257,7 +257,7 @@ namespace C1.C1Flash
 				useCustomButtons = true;
 			}
 
-			string suffix = "." + isFirst.ToString().ToLower();
+			string suffix = "." + buttonType.ToString().ToLower();
 			switch (state)
 			{
 				case ButtonState.Pushed:
@@ -276,7 +276,7 @@ namespace C1.C1Flash
 			//jpg support
 			Bitmap img;
 			if (useCustomButtons)
-				img = GetCustomButtonImage(isFirst, state);
+				img = GetCustomButtonImage(buttonType, state);
 			else
 			{
 				try
@@ -711,10 +711,10 @@ namespace C1.C1Flash
 			}
 		}
 
-		private Bitmap GetCustomButtonImage(ButtonType isFirst, ButtonState state)
+		private Bitmap GetCustomButtonImage(ButtonType buttonType, ButtonState state)
 		{
 			int start = 0;
-			switch (isFirst)
+			switch (buttonType)
 			{
 				case ButtonType.First:
 					start = 0;
@@ -764,32 +764,32 @@ namespace C1.C1Flash
 			return res;	
 		}
 
-		private FButton DrawButton(int imageIndex, ButtonType isFirst, Rectangle rect)
+		private FButton DrawButton(int imageIndex, ButtonType buttonType, Rectangle rect)
 		{
 			rect = new Rectangle(rect.Left * Constants.TWIPS, rect.Top * Constants.TWIPS, rect.Width * Constants.TWIPS, rect.Height * Constants.TWIPS);
 
 			Image img = null;
 			if (imageIndex == 0)
-				img = RenderButtonImage(isFirst, ButtonState.Normal);
+				img = RenderButtonImage(buttonType, ButtonState.Normal);
 			else
-				img = LoadButtonImage(imageIndex, isFirst, ButtonState.Normal);
+				img = LoadButtonImage(imageIndex, buttonType, ButtonState.Normal);
 
 			FImage image1 = new FImage(rect, img);
 			img.Dispose();
 
 			img = null;
 			if (imageIndex == 0)
-				img = RenderButtonImage(isFirst, System.Windows.Forms.ButtonState.Flat);
+				img = RenderButtonImage(buttonType, System.Windows.Forms.ButtonState.Flat);
 			else
-				img = LoadButtonImage(imageIndex, isFirst, ButtonState.Flat);
+				img = LoadButtonImage(imageIndex, buttonType, ButtonState.Flat);
 
 			FImage image2 = new FImage(rect, img);
 			img.Dispose();
 
 			if (imageIndex == 0)
-				img = RenderButtonImage(isFirst, System.Windows.Forms.ButtonState.Pushed);
+				img = RenderButtonImage(buttonType, System.Windows.Forms.ButtonState.Pushed);
 			else
-				img = LoadButtonImage(imageIndex, isFirst, ButtonState.Pushed);
+				img = LoadButtonImage(imageIndex, buttonType, ButtonState.Pushed);
 
 			FImage image3 = new FImage(rect, img);
 			img.Dispose();
@@ -799,7 +799,7 @@ namespace C1.C1Flash
 			FButton button = new FButton(image1, image2, image3, hitArea);
 
 			FActionRecord action = null;
-			switch (isFirst)
+			switch (buttonType)
 			{
 				case ButtonType.Back:
 					action = new FActionPrevFrame();
@@ -819,7 +819,7 @@ namespace C1.C1Flash
 					break;
 			}
 			button.AddAction(FButtonEvent.RELEASE, action);
-			button.Depth = (ushort)(65535 - 100 + (int)isFirst);
+			button.Depth = (ushort)(65535 - 100 + (int)buttonType);
 
 			return button;
 		}
@@ -1016,12 +1016,12 @@ namespace C1.C1Flash
 			if (pageHeaderText != null && page != null)
 			{
 				pageHeaderText.Depth = 65455;
-				page.AddObject2(pageHeaderText);
+				page.AddObject(pageHeaderText);
 			}
 			if (pageFooterText != null && page != null)
 			{
 				pageFooterText.Depth = 65456;
-				page.AddObject2(pageFooterText);
+				page.AddObject(pageFooterText);
 			}
 
 			FEditText prev = null;
@@ -1034,7 +1034,7 @@ namespace C1.C1Flash
 				if (pageNumberText != null)
 				{
 					pageNumberText.Depth = 65457;
-					page.AddObject2(pageNumberText);
+					page.AddObject(pageNumberText);
 				}
 				prev = pageNumberText;
 			}

@@ -11,7 +11,7 @@ namespace C1.C1Flash
         /// <summary>
         /// Initializes a chain of quadratic curves: a start point, then a control point and an anchor point per curve.
         /// </summary>
-        /// <param name="points">The points, in twips (see <see cref="a"/> for cubic ones).</param>
+        /// <param name="points">The points, in twips (see <see cref="CubicToQuadratic"/> for cubic ones).</param>
         public FBeziers(Point[] points)
         {
             if (points.Length == 0)
@@ -29,7 +29,7 @@ namespace C1.C1Flash
         /// Turns a chain of cubic curves (a start point, then two control points and an end point per curve) into
         /// a chain of quadratic curves for the constructor: each cubic is split in two halves, one quadratic each.
         /// </summary>
-        internal static Point[] a(Point[] points)
+        internal static Point[] CubicToQuadratic(Point[] points)
         {
             if (points.Length == 0)
             {

@@ -76,7 +76,7 @@ namespace C1.C1Flash
                 condAction.Add((FActionRecord)_actions[i]);
                 button.AddCondAction(condAction);
             }
-            tags.b(button);
+            tags.Add(button);
             _id = button.CharacterId();
         }
     }

@@ -150,8 +150,8 @@ namespace C1.C1Flash
                 font.CharacterId(), (ushort)_height, new SwfColor(_foreColor, true), 0, (byte)_align, 0, 0, 0, 0,
                 new SwfString("", true), initialText);
 
-            tags.b(font);
-            tags.b(field);
+            tags.Add(font);
+            tags.Add(field);
             _id = field.CharacterId();
         }
     }

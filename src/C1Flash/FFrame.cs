@@ -13,7 +13,7 @@ namespace C1.C1Flash
         private TagCollection _tags = new TagCollection();
         private DoActionTag _actions;
         private SwfMatrix _transform = new SwfMatrix();
-        private AlphaColorTransform _colorMatrix;
+        private AlphaColorTransform _colorTransform;
 
         internal FFrame(C1FlashMovie movie)
         {
@@ -32,10 +32,10 @@ namespace C1.C1Flash
         /// <summary>
         /// Gets or sets the colour transform applied to the placements of this frame (null for none).
         /// </summary>
-        internal AlphaColorTransform ColorMatrix
+        internal AlphaColorTransform ColorTransform
         {
-            get { return _colorMatrix; }
-            set { _colorMatrix = value; }
+            get { return _colorTransform; }
+            set { _colorTransform = value; }
         }
 
         /// <summary>
@@ -47,8 +47,8 @@ namespace C1.C1Flash
             obj.Define(_movie, _tags);
             SwfMatrix m = _transform;
             SwfMatrix copy = new SwfMatrix(m.scaleX, m.scaleY, m.rotateSkew0, m.rotateSkew1, m.translateX, m.translateY);
-            _tags.b(new PlaceObject2Tag(false, true, true, false, obj.Depth, obj.ID, copy, null, 0, null, 0));
-            _movie.tagTable[obj.ID] = obj;
+            _tags.Add(new PlaceObject2Tag(false, true, true, false, obj.Depth, obj.ID, copy, null, 0, null, 0));
+            _movie.placedObjects[obj.ID] = obj;
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace C1.C1Flash
         /// <param name="obj">The object to remove.</param>
         public void RemoveObject(FObject obj)
         {
-            _tags.b(new RemoveObject2Tag(obj.Depth));
+            _tags.Add(new RemoveObject2Tag(obj.Depth));
         }
 
         /// <summary>
@@ -69,17 +69,12 @@ namespace C1.C1Flash
             if (_actions == null)
             {
                 _actions = new DoActionTag();
-                _tags.b(_actions);
+                _tags.Add(_actions);
             }
             _actions.Add(action);
         }
 
         internal TagCollection GetTags()
-        {
-            return _tags;
-        }
-
-        internal TagCollection a()
         {
             return _tags;
         }

@@ -18,7 +18,7 @@ namespace C1.C1Flash
     [ToolboxItem(false)]
 	public class FPage : Component
 	{
-		static Bitmap			Draw		= new Bitmap(1, 1);
+		static Bitmap			measureBitmap		= new Bitmap(1, 1);
         internal int frameIndex;
         internal C1FlashMovie movie	= null;
         internal MetafileRecordCallback metafileRecordCallback	= null;
@@ -47,30 +47,30 @@ namespace C1.C1Flash
             frame.AddAction(stop);
         }
 
-        internal void AddButtonWithStop(FButton A_0)
+        internal void AddButtonWithStop(FButton button)
         {
             FFrame frame = movie.Frames(frameIndex);
-            frame.AddObject(A_0);
+            frame.AddObject(button);
             FActionStop stop = new FActionStop();
             frame.AddAction(stop);
         }
 
-        internal void RemoveButton(FButton A_0)
+        internal void RemoveButton(FButton button)
         {
             FFrame frame = movie.Frames(frameIndex);
-            frame.RemoveObject(A_0);
+            frame.RemoveObject(button);
         }
 
-        internal void AddObject2(FObject A_0)
+        internal void AddObject(FObject obj)
         {
             FFrame frame = movie.Frames(frameIndex);
-            frame.AddObject(A_0);
+            frame.AddObject(obj);
         }
 
-        internal void RemoveObject(FObject A_0)
+        internal void RemoveObject(FObject obj)
         {
             FFrame frame = movie.Frames(frameIndex);
-            frame.RemoveObject(A_0);
+            frame.RemoveObject(obj);
         }
 
         internal void ClearObjects()
@@ -82,7 +82,7 @@ namespace C1.C1Flash
 
             FFrame frame = movie.Frames(frameIndex);
             ArrayList objects = new ArrayList();
-            foreach (FObject obj in movie.tagTable.Values)
+            foreach (FObject obj in movie.placedObjects.Values)
             {
                 objects.Add(obj);
             }
@@ -92,7 +92,7 @@ namespace C1.C1Flash
                 if (obj.Depth < 65435)
                 {
                     frame.RemoveObject(obj);
-                    movie.tagTable.Remove(obj.ID);
+                    movie.placedObjects.Remove(obj.ID);
                 }
             }
         }
@@ -112,7 +112,7 @@ namespace C1.C1Flash
                     return slide.Width;
                 }
 
-                return movie.Width / 20;
+                return movie.Width / Constants.TWIPS;
             }
         }
 
@@ -131,7 +131,7 @@ namespace C1.C1Flash
                     return slide.Height;
                 }
 
-                return movie.Height / 20;
+                return movie.Height / Constants.TWIPS;
             }
         }
 
@@ -145,18 +145,18 @@ namespace C1.C1Flash
 		{
 			get
 			{
-                SwfMatrix mortrix = movie[frameIndex].Transform;
-                if (mortrix.IsIdentity)
+                SwfMatrix matrix = movie[frameIndex].Transform;
+                if (matrix.IsIdentity)
                 {
                     return new Matrix();
                 }
 
-                return new Matrix((float)mortrix.scaleX / (65536),
-                                   (float)mortrix.rotateSkew0 / (65536),
-                                   (float)mortrix.rotateSkew1 / (65536),
-                                   (float)mortrix.scaleY / (65536),
-                                   (float)mortrix.translateX / 20,
-                                   (float)mortrix.translateY / 20);
+                return new Matrix((float)matrix.scaleX / Constants.FIXED_1,
+                                   (float)matrix.rotateSkew0 / Constants.FIXED_1,
+                                   (float)matrix.rotateSkew1 / Constants.FIXED_1,
+                                   (float)matrix.scaleY / Constants.FIXED_1,
+                                   (float)matrix.translateX / Constants.TWIPS,
+                                   (float)matrix.translateY / Constants.TWIPS);
             }
 			set
 			{
@@ -165,19 +165,19 @@ namespace C1.C1Flash
                     throw new ArgumentNullException();
                 }
 
-                Matrix mortrix = value;
-                if (mortrix.IsIdentity)
+                Matrix matrix = value;
+                if (matrix.IsIdentity)
                 {
                     movie[frameIndex].Transform = new SwfMatrix();
                     return;
                 }
                                 
-                movie[frameIndex].Transform = new SwfMatrix((int)(mortrix.Elements[0] * 65536),
-                                                 (int)(mortrix.Elements[3] * 65536),
-                                                 (int)(mortrix.Elements[1]  * 65536),
-                                                 (int)(mortrix.Elements[2]  * 65536),
-                                                 (int)(mortrix.Elements[4]  * 20),
-                                                 (int)(mortrix.Elements[5]  * 20));                
+                movie[frameIndex].Transform = new SwfMatrix((int)(matrix.Elements[0] * Constants.FIXED_1),
+                                                 (int)(matrix.Elements[3] * Constants.FIXED_1),
+                                                 (int)(matrix.Elements[1]  * Constants.FIXED_1),
+                                                 (int)(matrix.Elements[2]  * Constants.FIXED_1),
+                                                 (int)(matrix.Elements[4]  * Constants.TWIPS),
+                                                 (int)(matrix.Elements[5]  * Constants.TWIPS));                
             }
 		}
 
@@ -188,107 +188,105 @@ namespace C1.C1Flash
 			return ++depthCounter;
 		}
 
-		internal static int ToTwips(int A_0)
+		internal static int ToTwips(int value)
 		{
-			return A_0 * 20;
+			return value * Constants.TWIPS;
 		}
 
-		internal static int ToTwips(float A_0)
+		internal static int ToTwips(float value)
 		{
-			return (int)(A_0 * 20);
+			return (int)(value * Constants.TWIPS);
 		}
 
-		internal static Point ToTwips(Point A_0)
+		internal static Point ToTwips(Point value)
 		{
-			return new Point(A_0.X * 20, A_0.Y * 20);
+			return new Point(value.X * Constants.TWIPS, value.Y * Constants.TWIPS);
 		}
 
-		internal static Point ToTwips(PointF A_0)
+		internal static Point ToTwips(PointF value)
 		{
-			return new Point((int)(A_0.X * 20), (int)(A_0.Y * 20));
+			return new Point((int)(value.X * Constants.TWIPS), (int)(value.Y * Constants.TWIPS));
 		}
 
-		internal static Point[] ToTwips(Point[] A_0)
+		internal static Point[] ToTwips(Point[] value)
 		{
-			Point[] r0_1 = new Point[A_0.Length];
-			int r1_1 = 0;
-			while (r1_1 < A_0.Length)
+			Point[] result = new Point[value.Length];
+			int i = 0;
+			while (i < value.Length)
 			{
-				r0_1[r1_1] = FPage.ToTwips(A_0[r1_1]);
-				r1_1++;
+				result[i] = FPage.ToTwips(value[i]);
+				i++;
 			}
 
-			return r0_1;
+			return result;
 		}
 
-		internal static Point[] ToTwips(PointF[] A_0)
+		internal static Point[] ToTwips(PointF[] value)
 		{
-			Point[] r0_1 = new Point[A_0.Length];
-			int r1_1 = 0;
-			while (r1_1 < A_0.Length)
+			Point[] result = new Point[value.Length];
+			int i = 0;
+			while (i < value.Length)
 			{
-				r0_1[r1_1] = FPage.ToTwips(A_0[r1_1]);
-				r1_1++;
+				result[i] = FPage.ToTwips(value[i]);
+				i++;
 			}
 
-			return r0_1;
+			return result;
 		}
 
-		internal static Size ToTwips(SizeF A_0)
+		internal static Size ToTwips(SizeF value)
 		{
-			Size r0_1 = new Size((int)(A_0.Width * 20), (int)(A_0.Height * 20));
-			return r0_1;
+			return new Size((int)(value.Width * Constants.TWIPS), (int)(value.Height * Constants.TWIPS));
 		}
 
-		internal static Size ToTwips(Size A_0)
+		internal static Size ToTwips(Size value)
 		{
-			Size r0_1 = new Size(A_0.Width * 20, A_0.Height * 20);
-			return r0_1;
+			return new Size(value.Width * Constants.TWIPS, value.Height * Constants.TWIPS);
 		}
 
-		internal static Rectangle ToTwips(RectangleF A_0)
+		internal static Rectangle ToTwips(RectangleF value)
 		{
-			return new Rectangle((int)(A_0.Left * 20), (int)(A_0.Top * 20), (int)(A_0.Width * 20), (int)(A_0.Height * 20));
+			return new Rectangle((int)(value.Left * Constants.TWIPS), (int)(value.Top * Constants.TWIPS), (int)(value.Width * Constants.TWIPS), (int)(value.Height * Constants.TWIPS));
 		}
 
-		internal static Rectangle ToTwips(Rectangle A_0)
+		internal static Rectangle ToTwips(Rectangle value)
 		{
-			return new Rectangle(A_0.Left * 20, A_0.Top * 20, A_0.Width * 20, A_0.Height * 20);
+			return new Rectangle(value.Left * Constants.TWIPS, value.Top * Constants.TWIPS, value.Width * Constants.TWIPS, value.Height * Constants.TWIPS);
 		}
 
-		internal static Rectangle[] ToTwips(Rectangle[] A_0)
+		internal static Rectangle[] ToTwips(Rectangle[] value)
 		{
-			Rectangle[] r0_1 = new Rectangle[A_0.Length];
-			int r1_1 = 0;
-			while (r1_1 < A_0.Length)
+			Rectangle[] result = new Rectangle[value.Length];
+			int i = 0;
+			while (i < value.Length)
 			{
-				r0_1[r1_1] = FPage.ToTwips(A_0[r1_1]);
-				r1_1++;
+				result[i] = FPage.ToTwips(value[i]);
+				i++;
 			}
 
-			return r0_1;
+			return result;
 		}
 
-        internal void DrawShape(Pen A_0, FShape A_1)
+        internal void DrawShape(Pen pen, FShape shape)
         {
-            if (A_0 == null || A_0.Color.Equals(Color.Transparent) || A_0.Width < 0)
+            if (pen == null || pen.Color.Equals(Color.Transparent) || pen.Width < 0)
             {
                 return;
             }
 
-			A_1.LineWidth = FPage.ToTwips(A_0.Width);
-	        switch (A_0.PenType)
+			shape.LineWidth = FPage.ToTwips(pen.Width);
+	        switch (pen.PenType)
             {
                 case PenType.SolidColor:
-                    A_1.LineColor = A_0.Color;
+                    shape.LineColor = pen.Color;
                     break;
                 default:
                     break;
             }
             
-            A_1.ClearFilling();
-			A_1.Depth = this.NextDepth();
-			this.movie.Frames(this.frameIndex).AddObject(A_1);
+            shape.ClearFilling();
+			shape.Depth = this.NextDepth();
+			this.movie.Frames(this.frameIndex).AddObject(shape);
         }
 
 		#endregion
@@ -314,7 +312,7 @@ namespace C1.C1Flash
         [C1Description("Draws a line connecting the two points specified by coordinate pairs.")]
 		public void DrawLine(Pen pen, PointF point1, PointF point2)
 		{
-            FLine line = new FLine((int)(point1.X * 20), (int)(point1.Y * 20), (int)(point2.X * 20), (int)(point2.Y * 20));
+            FLine line = new FLine((int)(point1.X * Constants.TWIPS), (int)(point1.Y * Constants.TWIPS), (int)(point2.X * Constants.TWIPS), (int)(point2.Y * Constants.TWIPS));
             DrawShape(pen, line);
 		}
 
@@ -607,8 +605,8 @@ namespace C1.C1Flash
         public void DrawArc(Pen pen, RectangleF rect, float startAngle, float sweepAngle)
 		{
 			Rectangle r = FPage.ToTwips(rect);
-            FArc fActionArc = new FArc(r, startAngle, sweepAngle);
-            DrawShape(pen, fActionArc);
+            FArc arc = new FArc(r, startAngle, sweepAngle);
+            DrawShape(pen, arc);
 		}
 
 		/// <summary>
@@ -672,8 +670,8 @@ namespace C1.C1Flash
         public void DrawPie(Pen pen, RectangleF rect, float startAngle, float sweepAngle)
 		{
 			Rectangle r = FPage.ToTwips(rect);
-            FArc fActionArc = new FArc(r, startAngle, sweepAngle, true, false);
-            DrawShape(pen, fActionArc);
+            FArc arc = new FArc(r, startAngle, sweepAngle, true, false);
+            DrawShape(pen, arc);
 		}
 
 		/// <summary>
@@ -737,8 +735,8 @@ namespace C1.C1Flash
         public void DrawChord(Pen pen, RectangleF rect, float startAngle, float sweepAngle)
 		{
 			Rectangle r = FPage.ToTwips(rect);
-            FArc fActionChord = new FArc(r, startAngle, sweepAngle, false, true);
-            DrawShape(pen, fActionChord);
+            FArc arc = new FArc(r, startAngle, sweepAngle, false, true);
+            DrawShape(pen, arc);
 		}
 
 		/// <summary>
@@ -841,11 +839,11 @@ namespace C1.C1Flash
 			DrawBeziers(pen, ptArray);
 		}
 
-        private void DrawBezierPoints(Pen A_0, Point[] A_1)
+        private void DrawBezierPoints(Pen pen, Point[] points)
         {
-            Point[] newArray = FBeziers.a(A_1);
+            Point[] newArray = FBeziers.CubicToQuadratic(points);
             FBeziers fBzSpline = new FBeziers(newArray);
-            DrawShape(A_0, fBzSpline);
+            DrawShape(pen, fBzSpline);
         }
 		
 		/// <summary>
@@ -893,64 +891,64 @@ namespace C1.C1Flash
 		#endregion
 
         #region FillRectangle
-        internal void FillShape(Brush A_0, FShape A_1)
+        internal void FillShape(Brush brush, FShape shape)
         {
-            if (A_0 == null)
+            if (brush == null)
             {
                 return;
             }
 
-            A_1.LineWidth = 0;
-            Type type = A_0.GetType();
+            shape.LineWidth = 0;
+            Type type = brush.GetType();
             if (type == typeof(SolidBrush))
             {
-                SolidBrush solidBrush = (SolidBrush)A_0;
+                SolidBrush solidBrush = (SolidBrush)brush;
                 if (solidBrush.Color.Equals(Color.Transparent))
                 {
                     return;
                 }
 
-                A_1.FillSolidColor(solidBrush.Color);
+                shape.FillSolidColor(solidBrush.Color);
             }
 
             if (type == typeof(TextureBrush))
             {
-                TextureBrush textureBrush = (TextureBrush)A_0;
+                TextureBrush textureBrush = (TextureBrush)brush;
                 Image image = textureBrush.Image;
                 if (image != null)
                 {
                     if (textureBrush.WrapMode == WrapMode.Tile)
                     {
-                        A_1.ImageFillType = FImageFillType.Tile;
+                        shape.ImageFillType = FImageFillType.Tile;
                     }
 
-                    A_1.FillImage(image);
+                    shape.FillImage(image);
                 }
             }
 
             if (type == typeof(LinearGradientBrush))
             {
-                LinearGradientBrush gradientBrush = (LinearGradientBrush)A_0;
-                bool linearFill = !(A_1 is FOval);
+                LinearGradientBrush gradientBrush = (LinearGradientBrush)brush;
+                bool linearFill = !(shape is FOval);
                 try
                 {
                     if (gradientBrush.InterpolationColors != null)
                     {
-                        A_1.FillGradientColor(gradientBrush.InterpolationColors, linearFill);
+                        shape.FillGradientColor(gradientBrush.InterpolationColors, linearFill);
                     }
                     else
                     {
-                        A_1.FillGradientColor(gradientBrush.LinearColors[0], gradientBrush.LinearColors[1], linearFill);
+                        shape.FillGradientColor(gradientBrush.LinearColors[0], gradientBrush.LinearColors[1], linearFill);
                     }
                 }
                 catch (Exception)
                 {
-                    A_1.FillGradientColor(gradientBrush.LinearColors[0], gradientBrush.LinearColors[1], linearFill);
+                    shape.FillGradientColor(gradientBrush.LinearColors[0], gradientBrush.LinearColors[1], linearFill);
                 }
             }
 
-            A_1.Depth = this.NextDepth();
-            movie.Frames(frameIndex).AddObject(A_1);
+            shape.Depth = this.NextDepth();
+            movie.Frames(frameIndex).AddObject(shape);
         }
 
         /// <summary>
@@ -1128,8 +1126,8 @@ namespace C1.C1Flash
         [C1Description("Fills the interior of a polygon defined by an array of points specified by Point structures.")]
         public void FillPolygon(Brush brush, Point[] points)
         {
-            Point[] ponit = ToTwips(points);
-            FPolygon polygon = new FPolygon(ponit, true);
+            Point[] ps = ToTwips(points);
+            FPolygon polygon = new FPolygon(ps, true);
             FillShape(brush, polygon);
         }
 
@@ -1141,8 +1139,8 @@ namespace C1.C1Flash
         [C1Description("Fills the interior of a polygon defined by an array of points specified by PointF structures.")]
         public void FillPolygon(Brush brush, PointF[] points)
         {                
-            Point[] ponit = ToTwips(points);
-            FPolygon polygon = new FPolygon(ponit, true);
+            Point[] ps = ToTwips(points);
+            FPolygon polygon = new FPolygon(ps, true);
             FillShape(brush, polygon);
         }
 
@@ -1357,37 +1355,37 @@ namespace C1.C1Flash
             movie.Frames(frameIndex).AddObject(fImage);
         }
 
-        internal void DrawEmbeddedImage(DibBitmap A_0, RectangleF A_1)
+        internal void DrawEmbeddedImage(DibBitmap bitmap, RectangleF bounds)
         {
-            if (A_1.Width == 0 || A_1.Height == 0 || !A_0.IsSupported)
+            if (bounds.Width == 0 || bounds.Height == 0 || !bitmap.IsSupported)
             {
                 return;
             }
 
-            Rectangle rect = ToTwips(A_1);
-            byte[] data = null;
-            byte[] alpha = null;
-            A_0.GetPaletteAndData(ref data, ref alpha);
+            Rectangle rect = ToTwips(bounds);
+            byte[] palette = null;
+            byte[] imageData = null;
+            bitmap.GetPaletteAndData(ref palette, ref imageData);
 
             FImage fimg = null;
-            if (A_0.IsJpeg)
+            if (bitmap.IsJpeg)
             {
-                fimg = new FImage(rect, A_0.GetImageSize.Width, A_0.GetImageSize.Height, alpha);
+                fimg = new FImage(rect, bitmap.GetImageSize.Width, bitmap.GetImageSize.Height, imageData);
             }
             else
             {
-                data = null;
-                fimg = new FImage(rect, BitmapFormat.Rgb32, A_0.GetImageSize.Width, A_0.GetImageSize.Height, false, alpha, data);
+                palette = null;
+                fimg = new FImage(rect, BitmapFormat.Rgb32, bitmap.GetImageSize.Width, bitmap.GetImageSize.Height, false, imageData, palette);
             }
 
             fimg.Depth = NextDepth();
             movie.Frames(frameIndex).AddObject(fimg);
         }
 
-        internal void DrawMetafile(Metafile A_0, RectangleF A_1)
+        internal void DrawMetafile(Metafile metafile, RectangleF bounds)
         {
             MetafileRenderer renderer = new MetafileRenderer(this);
-            renderer.PlayMetafileInBounds(A_0, false, A_1);
+            renderer.PlayMetafileInBounds(metafile, false, bounds);
         }
         #endregion
 
@@ -1427,46 +1425,45 @@ namespace C1.C1Flash
         #endregion
 
         #region DrawString helper
-        internal static FEditText BuildTextBox(string A_0, Font A_1, Brush A_2, RectangleF A_3, bool A_4, StringFormat A_5)
+        internal static FEditText BuildTextBox(string s, Font font, Brush brush, RectangleF layoutRect, bool autoSize, StringFormat format)
         {
             bool autoWrap = true;
-            StringFormatFlags format = A_5 != null ? A_5.FormatFlags : 0;
-            FAlignment font = FAlignment.Left;
+            FAlignment align = FAlignment.Left;
 
-            if (A_5 != null)
+            if (format != null)
             {
-                if ((A_5.FormatFlags & StringFormatFlags.NoWrap) != 0)
+                if ((format.FormatFlags & StringFormatFlags.NoWrap) != 0)
                 {
                     autoWrap = false;
                 }
                 
-                switch (A_5.Alignment)
+                switch (format.Alignment)
                 {
                     case StringAlignment.Near:
-                        font = FAlignment.Left;
+                        align = FAlignment.Left;
                         break;
                     case StringAlignment.Center:
-                        font = FAlignment.Center;
+                        align = FAlignment.Center;
                         break;
                     case StringAlignment.Far:
-                        font = FAlignment.Right;
+                        align = FAlignment.Right;
                         break;
                 }
             }
 
-            if (A_3.Width == 0)
+            if (layoutRect.Width == 0)
             {
                 autoWrap = false;
             }
 
-            Rectangle rectangle = ToTwips(A_3);
-            int height = A_1.Height * 20;
+            Rectangle rectangle = ToTwips(layoutRect);
+            int height = font.Height * Constants.TWIPS;
 
             if (autoWrap)
             {
-                SizeF size = MeasureString(A_0, A_1, A_3.Width, A_5);
-                int num3 = (int)(size.Height * 20f);
-                if (A_5 != null && A_5.LineAlignment == StringAlignment.Center)
+                SizeF size = MeasureString(s, font, layoutRect.Width, format);
+                int num3 = (int)(size.Height * Constants.TWIPS);
+                if (format != null && format.LineAlignment == StringAlignment.Center)
                 {
                     int num4 = (num3 - rectangle.Height) / 2;
                     if (num4 > 0)
@@ -1479,25 +1476,25 @@ namespace C1.C1Flash
                     }
                 }
 
-                if (A_5 != null && A_5.LineAlignment == StringAlignment.Far)
+                if (format != null && format.LineAlignment == StringAlignment.Far)
                 {
-                    rectangle.Offset(0, (int)rectangle.Height - num3);
+                    rectangle.Offset(0, rectangle.Height - num3);
                 }
 
-                if (A_4)
+                if (autoSize)
                 {
-                    rectangle.Width = (int)(size.Width * 20f);
+                    rectangle.Width = (int)(size.Width * Constants.TWIPS);
                 }
             }
             else
             {
-                if (A_3.Width <= 0 || A_3.Height <= 0)
+                if (layoutRect.Width <= 0 || layoutRect.Height <= 0)
                 {
-                    SizeF size = MeasureString(A_0, A_1);
+                    SizeF size = MeasureString(s, font);
                     rectangle.Size = ToTwips(size);
                 }
 
-                if (A_5 != null && A_5.LineAlignment == StringAlignment.Center)
+                if (format != null && format.LineAlignment == StringAlignment.Center)
                 {
                     int num4 = (height - rectangle.Height) / 2;
                     if (num4 < 0)
@@ -1506,18 +1503,18 @@ namespace C1.C1Flash
                     }
                 }
 
-                if (A_5 != null && A_5.LineAlignment == StringAlignment.Far)
+                if (format != null && format.LineAlignment == StringAlignment.Far)
                 {
                     rectangle = new Rectangle(rectangle.Left, rectangle.Bottom - height, rectangle.Width, rectangle.Height);
                 }
 
-                if (A_1.Italic)
+                if (font.Italic)
                 {
-                    A_4 = false;
+                    autoSize = false;
                 }
             }
 
-            if (A_1.Italic || A_1.Size < 6f)
+            if (font.Italic || font.Size < 6f)
             {
                 rectangle.Offset(30, 20);
             }
@@ -1526,34 +1523,34 @@ namespace C1.C1Flash
             rectangle.Offset(0, -offset);
             rectangle.Height += offset;
 
-            FEditText editText = new FEditText(rectangle, A_0, A_1.Name, A_1.Italic, A_1.Bold);
+            FEditText editText = new FEditText(rectangle, s, font.Name, font.Italic, font.Bold);
             editText.ReadOnly = true;
             editText.NoSelect = true;
             editText.Height = (int)(height * 0.8);
-            editText.AutoSize = A_4;
-            editText.Align = font;
+            editText.AutoSize = autoSize;
+            editText.Align = align;
             editText.WordWrap = autoWrap;
-            Type type = A_2.GetType();
+            Type type = brush.GetType();
             if (type == typeof(SolidBrush))
             {
-                SolidBrush solidBrush = (SolidBrush)A_2;
+                SolidBrush solidBrush = (SolidBrush)brush;
                 editText.ForeColor = solidBrush.Color;
             }
 
             return editText;
         }
 
-        private void AddText(string A_0, Font A_1, Brush A_2, RectangleF A_3, bool A_4, StringFormat A_5)
+        private void AddText(string s, Font font, Brush brush, RectangleF layoutRect, bool autoSize, StringFormat format)
         {
             if (!Transform.IsIdentity)
             {
                 GraphicsPath path = new GraphicsPath();
-                path.AddString(A_0, A_1.FontFamily, (int)A_1.Style, A_1.SizeInPoints * 96f / 72f, A_3, A_5);
-                FillPath(A_2, path);
+                path.AddString(s, font.FontFamily, (int)font.Style, font.SizeInPoints * 96f / 72f, layoutRect, format);
+                FillPath(brush, path);
                 return;
             }
 
-            FEditText editText = FPage.BuildTextBox(A_0, A_1, A_2, A_3, A_4, A_5);
+            FEditText editText = FPage.BuildTextBox(s, font, brush, layoutRect, autoSize, format);
             editText.Depth = this.NextDepth();
             movie.Frames(frameIndex).AddObject(editText);
         }
@@ -1705,7 +1702,7 @@ namespace C1.C1Flash
         public void DrawStringHtml(string s, Font font, Brush brush, RectangleF layoutRectangle)
         {
             Rectangle rectangle = ToTwips(layoutRectangle);
-            int height = (int)(font.Height * 20 * 0.6);
+            int height = (int)(font.Height * Constants.TWIPS * 0.6);
 
             FEditText editText = new FEditText(rectangle, s, font.Name, font.Italic, font.Bold);
             editText.ReadOnly = true;
@@ -1803,7 +1800,7 @@ namespace C1.C1Flash
             SizeF size = SizeF.Empty;
             if (font != null)
             {
-                using (Graphics dc = Graphics.FromImage(Draw))
+                using (Graphics dc = Graphics.FromImage(measureBitmap))
                 {
                     text = text.Replace("\t", "    "); //tabs are measured as four spaces
                     dc.PageUnit = GraphicsUnit.Display;
@@ -1815,36 +1812,36 @@ namespace C1.C1Flash
             return size;
         }
 
-        private static float LineHeight(Font A_0)
+        private static float LineHeight(Font font)
         {  
-            FontFamily family = A_0.FontFamily;
-            int lineSpace = family.GetLineSpacing(A_0.Style);
-            int emHeight = family.GetEmHeight(A_0.Style);
-            float lh = A_0.Size * lineSpace / emHeight;
+            FontFamily family = font.FontFamily;
+            int lineSpace = family.GetLineSpacing(font.Style);
+            int emHeight = family.GetEmHeight(font.Style);
+            float lh = font.Size * lineSpace / emHeight;
             return lh;
         }
 
-        private static Point[] SplitLines(string A_0, Font A_1, RectangleF A_2, StringFormat A_3)
+        private static Point[] SplitLines(string s, Font font, RectangleF rect, StringFormat sf)
         {
             ArrayList list = new ArrayList();
 
             int lastSplitIndex = -1;
-            int lccol = 0;
-            int count = A_0.Length;
+            int lineStart = 0;
+            int count = s.Length;
             bool wrap = false;
-            bool autoWrap = A_3 == null || (A_3.FormatFlags & StringFormatFlags.NoWrap) == 0;
+            bool autoWrap = sf == null || (sf.FormatFlags & StringFormatFlags.NoWrap) == 0;
             int i;
             for (i = 0; i < count; i++)
             {
-                char c = A_0[i];
+                char c = s[i];
                 float width;
 
                 if (autoWrap)
                 {
-                    string text = A_0.Substring(lccol, i - lccol + 1);
-                    SizeF size = MeasureText(text, A_1);
+                    string text = s.Substring(lineStart, i - lineStart + 1);
+                    SizeF size = MeasureText(text, font);
                     width = size.Width;
-                    wrap = width > A_2.Width;
+                    wrap = width > rect.Width;
                 }
 
                 if (!wrap && FPage.breakChars.IndexOf(c) >= 0)
@@ -1856,17 +1853,17 @@ namespace C1.C1Flash
                 {
                     if (wrap && lastSplitIndex > -1)
                     {
-                        list.Add(new Point(lccol, lastSplitIndex - lccol + 1));
-                        lccol = lastSplitIndex + 1;
+                        list.Add(new Point(lineStart, lastSplitIndex - lineStart + 1));
+                        lineStart = lastSplitIndex + 1;
                     }
 
-                    list.Add(new Point(lccol, i - lccol));
+                    list.Add(new Point(lineStart, i - lineStart));
 
-                    if (c == '\r' && i + 1 < count && A_0[i + 1] == '\n')
+                    if (c == '\r' && i + 1 < count && s[i + 1] == '\n')
                     {
                         i++;
                     }
-                    lccol = i + 1;
+                    lineStart = i + 1;
 
                     //Reset
                     wrap = false;
@@ -1879,8 +1876,8 @@ namespace C1.C1Flash
                         lastSplitIndex = i;
                     }
 
-                    list.Add(new Point(lccol, lastSplitIndex - lccol + 1));
-                    lccol = lastSplitIndex + 1;
+                    list.Add(new Point(lineStart, lastSplitIndex - lineStart + 1));
+                    lineStart = lastSplitIndex + 1;
                     i = lastSplitIndex;
 
                     wrap = false;
@@ -1888,21 +1885,21 @@ namespace C1.C1Flash
                 }
             }
 
-            if (lccol < count)
+            if (lineStart < count)
             {
                 if (autoWrap && !wrap)
                 {
-                    string text = A_0.Substring(lccol, count - lccol);
-                    SizeF size = MeasureText(text, A_1);
+                    string text = s.Substring(lineStart, count - lineStart);
+                    SizeF size = MeasureText(text, font);
                     float len = size.Width;
-                    wrap = len > A_2.Width;
+                    wrap = len > rect.Width;
                 }
                 if (wrap && lastSplitIndex > -1)
                 {
-                    list.Add(new Point(lccol, lastSplitIndex - lccol + 1));
-                    lccol = lastSplitIndex + 1;
+                    list.Add(new Point(lineStart, lastSplitIndex - lineStart + 1));
+                    lineStart = lastSplitIndex + 1;
                 }
-                list.Add(new Point(lccol, count - lccol));
+                list.Add(new Point(lineStart, count - lineStart));
             }
 
             return (Point[])list.ToArray(typeof(Point));
@@ -2043,19 +2040,19 @@ namespace C1.C1Flash
             SoundDefinition soundData;
             using (FileStream fs = File.OpenRead(fileName))
             {
-                soundData = new WavSoundDefinition(fs, a8.d);
+                soundData = new WavSoundDefinition(fs, SoundFormat.Adpcm5);
             }
 
             SoundInfoRecord soundInfo = new SoundInfoRecord(SoundInfoRecord.SyncFlags.NoMultiple, false, false, false, false, 0, 0, 0, 0, null);
             
             SoundStreamHeadTag streamHead = new SoundStreamHeadTag((byte)soundData.FormatFlags, soundData.Channels, (ushort)soundData.SampleCount);            
 
-            TagCollection tags = this.movie.Frames(this.frameIndex).a();
-            tags.b(streamHead);
-            tags.b(soundData);
+            TagCollection tags = this.movie.Frames(this.frameIndex).GetTags();
+            tags.Add(streamHead);
+            tags.Add(soundData);
             
             StartSoundTag record = new StartSoundTag(soundData.CharacterId(), soundInfo);
-            tags.b(record);
+            tags.Add(record);
             return soundData.CharacterId();
         }
 
@@ -2072,9 +2069,9 @@ namespace C1.C1Flash
                 return;
             }
             SoundInfoRecord soundInfo = new SoundInfoRecord(SoundInfoRecord.SyncFlags.Stop, false, false, false, false, 0, 0, 0, 0, null);
-            TagCollection tags = movie.Frames(frameIndex).a();            
+            TagCollection tags = movie.Frames(frameIndex).GetTags();            
             StartSoundTag record = new StartSoundTag(soundID, soundInfo);
-            tags.b(record);
+            tags.Add(record);
         }
     }
 }

@@ -24,20 +24,20 @@ namespace C1.C1Flash
             for (int i = 0; i < points.Length; i++)
             {
                 Point p = FPage.ToTwips(points[i]);
-                switch (types[i] & 7)
+                switch ((PathPointType)(types[i] & (int)PathPointType.PathTypeMask))
                 {
-                    case 0:
+                    case PathPointType.Start:
                         MoveTo(p);
                         break;
-                    case 1:
+                    case PathPointType.Line:
                         LineTo(p);
                         break;
-                    case 3:
+                    case PathPointType.Bezier3:
                         if (i + 2 >= points.Length)
                         {
                             break;
                         }
-                        Point[] quads = FBeziers.a(new Point[] { current, p, FPage.ToTwips(points[i + 1]), FPage.ToTwips(points[i + 2]) });
+                        Point[] quads = FBeziers.CubicToQuadratic(new Point[] { current, p, FPage.ToTwips(points[i + 1]), FPage.ToTwips(points[i + 2]) });
                         for (int j = 1; j + 1 < quads.Length; j += 2)
                         {
                             CurveTo(quads[j], quads[j + 1]);
@@ -47,7 +47,7 @@ namespace C1.C1Flash
                         break;
                 }
                 current = p;
-                if ((types[i] & 0x80) != 0)
+                if ((types[i] & (int)PathPointType.CloseSubpath) != 0)
                 {
                     CloseFigure();
                 }

@@ -203,7 +203,7 @@ namespace C1.C1Flash
         {
             bool hasFill = _fillKind != 0;
             bool hasLine = _outline || _lineWidth > 0;
-            int lineWidth = _lineWidth > 0 ? _lineWidth : 20;
+            int lineWidth = _lineWidth > 0 ? _lineWidth : Constants.TWIPS;
 
             Rectangle geometry = GetGeometryBounds();
             Rectangle bounds = geometry;
@@ -216,7 +216,7 @@ namespace C1.C1Flash
             if (_fillKind == 3)
             {
                 bitmap = _image.NewBitmapTag();
-                tags.b(bitmap);
+                tags.Add(bitmap);
             }
 
             DefineShape3Tag shape = new DefineShape3Tag(new SwfRect(bounds));
@@ -289,7 +289,7 @@ namespace C1.C1Flash
             }
             definition.AddRecord(new EndShapeRecord());
 
-            tags.b(shape);
+            tags.Add(shape);
             _id = shape.CharacterId();
         }
 

@@ -15,7 +15,7 @@ namespace C1.C1Flash
         /// <summary>
         /// Appends a tag.
         /// </summary>
-        internal void b(SwfTag tag)
+        internal void Add(SwfTag tag)
         {
             _tags.Add(tag);
         }
