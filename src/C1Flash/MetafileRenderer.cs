@@ -1531,8 +1531,8 @@ namespace C1.C1Flash
 
 		private class EmfFont : IDisposable
 		{
-			private Font uf_font;
-			private float uf_angle;
+			private Font _font;
+			private float _angle;
 
 			private static string _lastSystemFont;
 
@@ -1574,16 +1574,16 @@ namespace C1.C1Flash
 						if (size <= 0)
 							size = 1f;
 
-						uf_font = new Font(font.FaceName.TrimEnd(new char[] { '\0', ' ' }), size,
+						_font = new Font(font.FaceName.TrimEnd(new char[] { '\0', ' ' }), size,
 							lf.Style, lf.Unit, lf.GdiCharSet, lf.GdiVerticalFont);
 
-						if (systemFont && uf_font != null)
-							_lastSystemFont = uf_font.Name;
+						if (systemFont && _font != null)
+							_lastSystemFont = _font.Name;
 					}
 				}
 				catch { }
 
-				if (uf_font == null)
+				if (_font == null)
 				{
 					float fontSize = doc.ToPageLength(Math.Abs(font.Height));
 					if (fontSize <= 0.5f)
@@ -1595,7 +1595,7 @@ namespace C1.C1Flash
 					if (font.Underline != 0) fontStyle |= FontStyle.Underline;
 					if (font.StrikeOut != 0) fontStyle |= FontStyle.Strikeout;
 
-					uf_font = new Font(font.FaceName, fontSize, fontStyle);
+					_font = new Font(font.FaceName, fontSize, fontStyle);
 				}
 
 
@@ -1608,15 +1608,15 @@ namespace C1.C1Flash
 					// Pixels vs Points: down: (0; positive), up: (0; negative)
 					if (c.Y < a.Y) font.Escapement = -font.Escapement;
 				}
-				uf_angle = font.Escapement / 10f;
+				_angle = font.Escapement / 10f;
 			}
 
 			#region IDisposable Members
 
 			void IDisposable.Dispose()
 			{
-				uf_font.Dispose();
-				uf_font = null;
+				_font.Dispose();
+				_font = null;
 			}
 
 			#endregion
@@ -1628,12 +1628,12 @@ namespace C1.C1Flash
 
 			internal Font GetFont()
 			{
-				return uf_font;
+				return _font;
 			}
 
 			internal float GetAngle()
 			{
-				return uf_angle;
+				return _angle;
 			}
 		}
 
