@@ -401,13 +401,12 @@ namespace C1.C1Flash
 					throw new ArgumentNullException();
 				if (value.Length != 12)
 					throw new ArgumentException("12 Custom Images needed!");
-				object[] v = value;
 				for (int i = 0; i < _customButtonImages.Length; i++)
 				{
-					if (!(v[i] is Image))
+					if (!(value[i] is Image))
 						_customButtonImages[i] = null;
 					else
-						_customButtonImages[i] = (Image)v[i];
+						_customButtonImages[i] = (Image)value[i];
 				}
 			}
 		}

@@ -1462,23 +1462,23 @@ namespace C1.C1Flash
             if (autoWrap)
             {
                 SizeF size = MeasureString(s, font, layoutRect.Width, format);
-                int num3 = (int)(size.Height * Constants.TWIPS);
+                int textHeight = (int)(size.Height * Constants.TWIPS);
                 if (format != null && format.LineAlignment == StringAlignment.Center)
                 {
-                    int num4 = (num3 - rectangle.Height) / 2;
-                    if (num4 > 0)
+                    int halfOverflow = (textHeight - rectangle.Height) / 2;
+                    if (halfOverflow > 0)
                     {
-                        rectangle.Inflate(0, num4);
+                        rectangle.Inflate(0, halfOverflow);
                     }
                     else
                     {
-                        rectangle.Offset(0, -num4);
+                        rectangle.Offset(0, -halfOverflow);
                     }
                 }
 
                 if (format != null && format.LineAlignment == StringAlignment.Far)
                 {
-                    rectangle.Offset(0, rectangle.Height - num3);
+                    rectangle.Offset(0, rectangle.Height - textHeight);
                 }
 
                 if (autoSize)
@@ -1496,10 +1496,10 @@ namespace C1.C1Flash
 
                 if (format != null && format.LineAlignment == StringAlignment.Center)
                 {
-                    int num4 = (height - rectangle.Height) / 2;
-                    if (num4 < 0)
+                    int halfOverflow = (height - rectangle.Height) / 2;
+                    if (halfOverflow < 0)
                     {
-                        rectangle.Inflate(0, num4);
+                        rectangle.Inflate(0, halfOverflow);
                     }
                 }
 
